@@ -1,0 +1,10 @@
+using UnityEngine;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+public class DailyQuestInGame : MonoBehaviour
+{
+	public static DailyQuestInGame Instance;
+	public void Show() { }
+}
