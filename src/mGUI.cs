@@ -2639,7 +2639,7 @@ public class mGUI : Logic {
         if (GameEnded)
             return;
         MainPanel.Instance.SetLevelProgress(1);
-        if (SpecialTutorial == "LifePotion" || SpecialTutorial == "ManaPotion" || SpecialTutorial == "TimePotion")
+        if (SpecialTutorial == "LifePotion" || SpecialTutorial == "ManaPotion" || SpecialTutorial == "TimeStop")
         {
             showTutorial = false;
         }
