@@ -1,9 +1,35 @@
 using UnityEngine;
-using System;
-using System.Collections;
-using System.Collections.Generic;
 
+/// <summary>
+/// The pointing hand of a tutorial screen. Work is called every frame: it fades the hand in or out
+/// and, while shown, taps it up and down over its start position.
+/// </summary>
 public class Finger : MonoBehaviour
 {
-	public void Work(bool show) { }
+	public float speed = 4f;
+
+	private SpriteRenderer sprite;
+	private Vector3 start;
+	private float alpha;
+	private float timer;
+
+	void Awake()
+	{
+		sprite = GetComponent<SpriteRenderer>();
+		start = transform.localPosition;
+	}
+
+	public void Work(bool show)
+	{
+		float dt = Time.unscaledDeltaTime;
+		alpha = Mathf.Clamp01(alpha + dt * speed * (show ? 1 : -1));
+		timer += dt;
+		transform.localPosition = start + new Vector3(0, Mathf.Abs(Mathf.Sin(timer * 4f)) * 0.2f, 0);
+		if (sprite != null)
+		{
+			Color c = sprite.color;
+			c.a = alpha;
+			sprite.color = c;
+		}
+	}
 }

@@ -1,10 +1,27 @@
 using UnityEngine;
-using System;
-using System.Collections;
-using System.Collections.Generic;
 
+/// <summary>
+/// Counts frames over real time since the scene started; the average goes to analytics.
+/// </summary>
 public class HUDFPS : MonoBehaviour
 {
 	public static HUDFPS Instance;
-	public float GetAvgFps() { return default; }
+	private int frames;
+	private float time;
+
+	void Awake()
+	{
+		Instance = this;
+	}
+
+	void Update()
+	{
+		frames++;
+		time += Time.unscaledDeltaTime;
+	}
+
+	public float GetAvgFps()
+	{
+		return time > 0 ? frames / time : 0;
+	}
 }

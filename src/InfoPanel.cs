@@ -1,10 +1,14 @@
 using UnityEngine;
-using System;
-using System.Collections;
-using System.Collections.Generic;
 
-public class InfoPanel : MonoBehaviour
+/// <summary>
+/// An information panel closed by "CrossInfoPanel" (handled by mGUI).
+/// </summary>
+public class InfoPanel : Panel
 {
 	public static InfoPanel Instance;
-	public void Show(bool show) { }
+
+	void Awake()
+	{
+		Instance = this;
+	}
 }

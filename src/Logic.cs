@@ -1,29 +1,160 @@
 using UnityEngine;
-using System;
-using System.Collections;
 using System.Collections.Generic;
 
+/// <summary>
+/// Base of every script that takes part in a round. It keeps the static game state and tells every
+/// live Logic when a round starts, pauses, resumes or ends (the OnGame* hooks).
+/// </summary>
 public class Logic : MonoBehaviour
 {
-	public static Color c;
-	public static float gameSpeed;
+	public static float gameSpeed = 1;
 	public static bool gameStarted;
-	public static bool paused;
+	/// <summary>True whenever no round is running, not only after GamePause.</summary>
+	public static bool paused = true;
 	public static bool slowDown;
+	/// <summary>Seconds left of the time-stop slow-down; Timer counts it down.</summary>
+	public static float slowDownTimer;
 	public static Vector2 v2;
 	public static Vector3 v3;
-	public void C(float r, float g, float b, float a) { }
-	public static void ForceSlowDown(bool slow) { }
-	public static void GamePause() { }
-	public static void GameRestart() { }
-	public static void GameResume() { }
-	public static bool GameSlowDown() { return default; }
-	public static void GameStart() { }
-	public virtual void OnGameRestart() { }
-	public virtual void OnGameResume() { }
-	public virtual void OnGameStart() { }
-	public virtual void Reinit(GameObject obj) { }
-	public virtual void Remove() { }
-	public void Start() { }
-	public static Vector2 V2(Vector3 vec) { return default; }
+	public static Color c;
+
+	/// <summary>Objects registered in Start. Destroyed ones are skipped and dropped, since mGUI hides
+	/// OnDestroy.</summary>
+	static List<Logic> registered = new List<Logic>();
+
+	protected void Start()
+	{
+		if (!registered.Contains(this))
+		{
+			registered.Add(this);
+		}
+	}
+
+	public void C(float r, float g, float b, float a)
+	{
+		c = new Color(r, g, b, a);
+	}
+
+	public static Vector2 V2(Vector3 vec)
+	{
+		return new Vector2(vec.x, vec.y);
+	}
+
+	/// <summary>A copy of the live objects, so a hook may register, remove or destroy objects.</summary>
+	static List<Logic> Live()
+	{
+		registered.RemoveAll(l => l == null);
+		return new List<Logic>(registered);
+	}
+
+	public static void GameStart()
+	{
+		gameStarted = true;
+		paused = false;
+		slowDown = false;
+		gameSpeed = 1;
+		Time.timeScale = 1;
+		foreach (Logic l in Live())
+		{
+			if (l != null)
+			{
+				l.OnGameStart();
+			}
+		}
+	}
+
+	/// <summary>Stops game time. Called every frame while a rune tutorial shows, so it only notifies
+	/// on the first call.</summary>
+	public static void GamePause()
+	{
+		Time.timeScale = 0;
+		if (paused)
+		{
+			return;
+		}
+		paused = true;
+		foreach (Logic l in Live())
+		{
+			if (l != null)
+			{
+				l.OnGamePause();
+			}
+		}
+	}
+
+	public static void GameResume()
+	{
+		paused = false;
+		Time.timeScale = 1;
+		foreach (Logic l in Live())
+		{
+			if (l != null)
+			{
+				l.OnGameResume();
+			}
+		}
+	}
+
+	/// <summary>The time-stop rune: enemies run at a quarter speed for 10 seconds times the rune
+	/// power upgrade. False if a slow-down already runs or no round runs.</summary>
+	public static bool GameSlowDown()
+	{
+		if (slowDown || !gameStarted)
+		{
+			return false;
+		}
+		slowDown = true;
+		gameSpeed = 0.25f;
+		slowDownTimer = 10 * UpgradesPage.Instance.upgrades[4, 2].GetCurrentValue();
+		return true;
+	}
+
+	/// <summary>Tutorial slow motion of the whole game until called with false.</summary>
+	public static void ForceSlowDown(bool slow)
+	{
+		Time.timeScale = slow ? 0.1f : 1f;
+	}
+
+	/// <summary>Back to the menu in place: every live Logic cleans up its own objects.</summary>
+	public static void GameRestart()
+	{
+		gameStarted = false;
+		paused = true;
+		slowDown = false;
+		gameSpeed = 1;
+		Time.timeScale = 1;
+		foreach (Logic l in Live())
+		{
+			if (l != null)
+			{
+				l.OnGameRestart();
+			}
+		}
+	}
+
+	public virtual void OnGameStart()
+	{
+	}
+
+	public virtual void OnGamePause()
+	{
+	}
+
+	public virtual void OnGameResume()
+	{
+	}
+
+	public virtual void OnGameRestart()
+	{
+	}
+
+	/// <summary>Called by PoolManager when a pooled copy of prefab is handed out again.</summary>
+	public virtual void Reinit(GameObject prefab)
+	{
+	}
+
+	public virtual void Remove()
+	{
+		PoolManager.Instance.GiveBack(gameObject);
+	}
 }

@@ -1,10 +1,15 @@
 using UnityEngine;
-using System;
-using System.Collections;
-using System.Collections.Generic;
 
-public class OkPanel : MonoBehaviour
+/// <summary>
+/// A message panel closed by "OkButton" (handled by mGUI); shown when the offer wall is not
+/// available.
+/// </summary>
+public class OkPanel : Panel
 {
 	public static OkPanel Instance;
-	public void Show(bool show) { }
+
+	void Awake()
+	{
+		Instance = this;
+	}
 }

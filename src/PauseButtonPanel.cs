@@ -1,11 +1,15 @@
 using UnityEngine;
-using System;
-using System.Collections;
-using System.Collections.Generic;
 
-public class PauseButtonPanel : MonoBehaviour
+/// <summary>
+/// The in-round pause button. Its object is the button itself, named "PauseButton", and is its
+/// own content: active only while shown.
+/// </summary>
+public class PauseButtonPanel : Panel
 {
 	public static PauseButtonPanel Instance;
-	public bool IsShown() { return default; }
-	public void Show(bool show) { }
+
+	void Awake()
+	{
+		Instance = this;
+	}
 }

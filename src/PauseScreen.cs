@@ -1,10 +1,25 @@
 using UnityEngine;
-using System;
-using System.Collections;
-using System.Collections.Generic;
 
-public class PauseScreen : MonoBehaviour
+/// <summary>
+/// The pause menu; its content is "BigPanel" with resume ("PauseButtonPlayNext"), restart and
+/// stop. mGUI pauses the round; closing the screen gives game time back, which the restart
+/// routine needs, but only if the screen was up.
+/// </summary>
+public class PauseScreen : Panel
 {
 	public static PauseScreen Instance;
-	public void Show(bool show) { }
+
+	void Awake()
+	{
+		Instance = this;
+	}
+
+	public override void Show(bool show)
+	{
+		if (!show && IsShowing())
+		{
+			Time.timeScale = 1.0f;
+		}
+		base.Show(show);
+	}
 }

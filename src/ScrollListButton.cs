@@ -1,8 +1,8 @@
 using UnityEngine;
-using System;
-using System.Collections;
-using System.Collections.Generic;
 
+/// <summary>
+/// Marks an entry of a ScrollList. mGUI ignores its release below the list's bottom edge (y -3.8).
+/// </summary>
 public class ScrollListButton : MonoBehaviour
 {
 }

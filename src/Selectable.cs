@@ -1,8 +1,8 @@
 using UnityEngine;
-using System;
-using System.Collections;
-using System.Collections.Generic;
 
+/// <summary>
+/// Marks a list entry: a press on it counts as a click (click sound) without the Clickable hold.
+/// </summary>
 public class Selectable : MonoBehaviour
 {
 }

@@ -1,11 +1,20 @@
 using UnityEngine;
-using System;
-using System.Collections;
-using System.Collections.Generic;
 
+/// <summary>
+/// Seven stored percentages, saved and loaded by mGUI.
+/// </summary>
 public class StatsPanel : MonoBehaviour
 {
-	public int[] percents;
 	public static StatsPanel Instance;
-	public void SetPercent(int index, int percent) { }
+	public int[] percents = new int[7];
+
+	void Awake()
+	{
+		Instance = this;
+	}
+
+	public void SetPercent(int index, int percent)
+	{
+		percents[index] = percent;
+	}
 }

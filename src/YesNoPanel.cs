@@ -1,11 +1,23 @@
 using UnityEngine;
-using System;
-using System.Collections;
-using System.Collections.Generic;
 
-public class YesNoPanel : MonoBehaviour
+/// <summary>
+/// The question panel with "YesButton" and "NoButton" (both handled by mGUI). Command names what
+/// a yes means ("Exit"); the question text says it.
+/// </summary>
+public class YesNoPanel : Panel
 {
-	public string Command;
 	public static YesNoPanel Instance;
-	public void Show(bool show) { }
+	public string Command = "";
+	public TextMesh text;
+
+	void Awake()
+	{
+		Instance = this;
+	}
+
+	public override void Show(bool show)
+	{
+		text.text = Command == "Exit" ? "Quit the game?" : "Sign out of Google Play?";
+		base.Show(show);
+	}
 }

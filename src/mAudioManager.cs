@@ -1,33 +1,157 @@
 using UnityEngine;
-using System;
-using System.Collections;
-using System.Collections.Generic;
 
-public class mAudioManager : MonoBehaviour
+/// <summary>
+/// Music and sound effects by id. There is no sound device here: a sound is one of a few
+/// AudioSource components that plays nothing, and loops are only counted.
+/// </summary>
+public class mAudioManager : Logic
 {
 	public enum MusicType {
+		menu,
 		Cutscene,
+		game,
 		endOfRound,
 		endOfRoundLost,
-		menu,
 	}
+
 	public static mAudioManager Instance;
-	public void DeathSound(int index) { }
-	public void DragonShot(int index) { }
-	public void FadeInMusic() { }
-	public void FadeInSound() { }
-	public void FadeOutMusic() { }
-	public void FadeOutSound() { }
-	public int Flames() { return default; }
-	public AudioSource GetSound(int soundId) { return default; }
-	public void PlayDragon(int index) { }
-	public void PlayGui(int index) { }
-	public int PlayVar(int index) { return default; }
-	public void RollingLoopEnable(bool enable) { }
-	public void SetMusicType(mAudioManager.MusicType type) { }
-	public void ShieldLoopEnable(bool enable) { }
-	public void ShipLoopEnable(bool enable) { }
-	public void Sparks() { }
-	public void Stop(int soundId) { }
-	public void WeaponAttack(int index) { }
+	public MusicType musicType;
+	bool musicSet;
+	public bool musicFadedOut;
+	public bool soundFadedOut;
+	/// <summary>The settings switches (SettingsPanel).</summary>
+	public bool musicOn = true;
+	public bool soundOn = true;
+	/// <summary>How many units or auras want each loop; a loop plays while its count is above 0.</summary>
+	public int shieldLoops;
+	public int shipLoops;
+	public int rollingLoops;
+	AudioSource[] sources;
+	int lastSource;
+
+	void Awake()
+	{
+		Instance = this;
+		sources = new AudioSource[16];
+		for (int i = 0; i < sources.Length; i++)
+		{
+			sources[i] = gameObject.AddComponent<AudioSource>();
+		}
+	}
+
+	public override void OnGameStart()
+	{
+		base.OnGameStart();
+		SetMusicType(MusicType.game);
+	}
+
+	public override void OnGameResume()
+	{
+		base.OnGameResume();
+		SetMusicType(Cutscenes.Instance.working ? MusicType.Cutscene : MusicType.game);
+	}
+
+	public void SetMusicType(MusicType type)
+	{
+		if (!musicSet || type != musicType)
+		{
+			Debug.Log("Music: " + type);
+		}
+		musicSet = true;
+		musicType = type;
+	}
+
+	public void FadeOutMusic()
+	{
+		musicFadedOut = true;
+	}
+
+	public void FadeInMusic()
+	{
+		musicFadedOut = false;
+	}
+
+	public void FadeOutSound()
+	{
+		soundFadedOut = true;
+	}
+
+	public void FadeInSound()
+	{
+		soundFadedOut = false;
+	}
+
+	/// <summary>A handle for a new sound: the next source, round robin.</summary>
+	int Take()
+	{
+		lastSource = (lastSource + 1) % sources.Length;
+		sources[lastSource].loop = false;
+		return lastSource;
+	}
+
+	public void PlayGui(int index)
+	{
+	}
+
+	public int PlayVar(int index)
+	{
+		return Take();
+	}
+
+	public void WeaponAttack(int index)
+	{
+	}
+
+	public void DeathSound(int index)
+	{
+	}
+
+	public void DragonShot(int index)
+	{
+	}
+
+	public void PlayDragon(int index)
+	{
+	}
+
+	public void Sparks()
+	{
+	}
+
+	/// <summary>Starts the flame loop; the handle goes to Stop.</summary>
+	public int Flames()
+	{
+		int id = Take();
+		sources[id].loop = true;
+		return id;
+	}
+
+	public AudioSource GetSound(int soundId)
+	{
+		return sources[soundId];
+	}
+
+	/// <summary>Stops a sound by handle; -1 is no sound.</summary>
+	public void Stop(int soundId)
+	{
+		if (soundId >= 0)
+		{
+			sources[soundId].loop = false;
+		}
+	}
+
+	public void ShieldLoopEnable(bool enable)
+	{
+		shieldLoops += enable ? 1 : -1;
+	}
+
+	public void ShipLoopEnable(bool enable)
+	{
+		shipLoops += enable ? 1 : -1;
+	}
+
+	public void RollingLoopEnable(bool enable)
+	{
+		rollingLoops += enable ? 1 : -1;
+	}
 }

@@ -267,6 +267,7 @@ namespace UnityEngine
 	public class AnimationCurve
 	{
 		Keyframe[] k;
+		public AnimationCurve() : this(new Keyframe[0]) { }
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 		public Keyframe[] keys
 		{
