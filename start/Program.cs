@@ -2,7 +2,8 @@
 // command line as input, prints the game's log as it comes and, at the end, the screen's texts.
 // Steps: a number (run that many seconds), "x,y" (tap that world point), "Escape"/"F2" (a key),
 // a name (tap the active object of that name), "A>B" (drag from A to B, each a name or a point),
-// "down:A" (press and hold on A) and "up" (release where the pointer is).
+// "down:A" (press and hold on A) and "up" (release where the pointer is). Half a second passes after
+// each tap.
 // The save (PlayerPrefs) lives in the file named by DRAGON_PREFS, by default dragon.prefs here.
 using System;
 using System.Globalization;
@@ -10,6 +11,9 @@ using UnityEngine;
 
 public static class Program
 {
+	/// <summary>Seconds that pass after each tap, as between a player's taps (a page change takes 0.3 s).</summary>
+	const float TapPause = 0.5f;
+
 	public static int Main(string[] args)
 	{
 		Host.Reset(Environment.GetEnvironmentVariable("DRAGON_PREFS") ?? "dragon.prefs");
@@ -51,8 +55,13 @@ public static class Program
 			else if (step.Contains(",") && char.IsDigit(step[step.Length - 1]))
 			{
 				Host.Tap(Point(step));
+				Host.Run(TapPause);
 			}
-			else if (!Host.Tap(step))
+			else if (Host.Tap(step))
+			{
+				Host.Run(TapPause);
+			}
+			else
 			{
 				Console.WriteLine("(no active object named " + step + ")");
 			}

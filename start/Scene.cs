@@ -26,6 +26,7 @@ public static partial class Scene
 			BuildUnits();
 			BuildWeapons();
 			BuildCore();
+			BuildTutorials();
 		});
 	}
 
@@ -34,6 +35,7 @@ public static partial class Scene
 	static partial void BuildUnits();
 	static partial void BuildWeapons();
 	static partial void BuildCore();
+	static partial void BuildTutorials();
 
 	/// <summary>An empty object at a local position.</summary>
 	public static GameObject Obj(string name, Transform parent = null, float x = 0, float y = 0, float z = 0)
