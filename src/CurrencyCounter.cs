@@ -1,15 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// A currency display. The shown value counts toward finalValue (in about a second at most);
-/// SetValue snaps to a value.
+/// A currency display. The shown value counts toward finalValue (three times the gap per second,
+/// at least 30 a second); SetValue snaps to a value.
 /// </summary>
 public class CurrencyCounter : MonoBehaviour
 {
 	public int finalValue;
 	public TextMesh text;
 
-	private float value;
+	/// <summary>Double, so counts in the millions (the cheat) still step by less than one.</summary>
+	private double value;
 
 	public void SetValue(int value)
 	{
@@ -20,11 +21,9 @@ public class CurrencyCounter : MonoBehaviour
 
 	void Update()
 	{
-		if ((int)value != finalValue)
-		{
-			float speed = Mathf.Max(Mathf.Abs(finalValue - value) * 3f, 30f);
-			value = Mathf.MoveTowards(value, finalValue, speed * Time.unscaledDeltaTime);
-		}
+		double diff = finalValue - value;
+		double step = System.Math.Max(System.Math.Abs(diff) * 3, 30) * Time.unscaledDeltaTime;
+		value = System.Math.Abs(diff) <= step ? finalValue : value + System.Math.Sign(diff) * step;
 		text.text = ((int)value).ToString();
 	}
 }

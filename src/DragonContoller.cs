@@ -62,6 +62,12 @@ public class DragonContoller : Logic
 	public bool rush;
 	public bool zombies;
 	public bool madFlappy;
+	/// <summary>The mad flappy set (the flyer carrying the dragon, the bonus heart, the prompt),
+	/// copied for each mad flappy round and dropped on restart.</summary>
+	public GameObject madFlappyPrefab;
+	GameObject madFlappyGame;
+	TapToFly tapToFly;
+	Vector3 startPosition;
 
 	public bool manaPotionTutorial;
 	public bool lifePotionTutorial;
@@ -113,6 +119,11 @@ public class DragonContoller : Logic
 	{
 		base.OnGameRestart();
 		ResetRound();
+		if (madFlappyGame)
+		{
+			Destroy(madFlappyGame);
+			transform.position = startPosition;
+		}
 		rush = false;
 		zombies = false;
 		madFlappy = false;
@@ -156,6 +167,14 @@ public class DragonContoller : Logic
 			if (lastBlockedHead >= 0)
 			{
 				UnblockHead(lastBlockedHead);
+			}
+		}
+		if (madFlappy && Spawner.Instance.flappyMosquito)
+		{
+			transform.position = new Vector3(startPosition.x, Spawner.Instance.flappyMosquito.transform.position.y, startPosition.z);
+			if (Input.GetMouseButtonDown(0))
+			{
+				tapToFly.Show(false);
 			}
 		}
 		if (!Logic.gameStarted || Logic.paused || !alive || mGUI.Instance.GameEnded)
@@ -301,9 +320,9 @@ public class DragonContoller : Logic
 		{
 			mine.GetComponent<ThunderMine>().triggetTime = arming;
 		}
+		mineTutorial = true;
 		if (mGUI.Instance.SpecialTutorial == "Mines")
 		{
-			mineTutorial = true;
 			mGUI.Instance.showTutorial = false;
 			mGUI.Instance.showFinger = false;
 			Logic.ForceSlowDown(false);
@@ -327,7 +346,8 @@ public class DragonContoller : Logic
 	}
 
 	/// <summary>Rune tutorials start at the first moment they fit, one at a time, for runes the
-	/// player owns; the mine tutorial when a ground unit gets close.</summary>
+	/// player owns and can use (no cooldown: the tutorial pauses the round until the rune is used);
+	/// the mine tutorial when a ground unit gets close, until the player has laid a mine.</summary>
 	void CheckTutorials()
 	{
 		mGUI gui = mGUI.Instance;
@@ -336,15 +356,16 @@ public class DragonContoller : Logic
 			return;
 		}
 		bool runes = Spawner.Instance.currentChallenge != 3;
-		if (!manaPotionTutorial && runes && gui.ManaPotionsCount > 0 && mana < maxMana * 0.25f)
+		float[] cooldown = ItemsPanel.Instance.cooldownValues;
+		if (!manaPotionTutorial && runes && gui.ManaPotionsCount > 0 && cooldown[1] == 0 && mana < maxMana * 0.25f)
 		{
 			StartTutorial("ManaPotion", "ManaPotionButton");
 		}
-		else if (!lifePotionTutorial && runes && !zombies && gui.LifePotionsCount > 0 && life < maxLife * 0.5f)
+		else if (!lifePotionTutorial && runes && !zombies && gui.LifePotionsCount > 0 && cooldown[0] == 0 && life < maxLife * 0.5f)
 		{
 			StartTutorial("LifePotion", "LifePotionButton");
 		}
-		else if (!timeStopTutorial && runes && gui.TimeStopCount > 0 && Spawner.Instance.allGuys.Count >= 6)
+		else if (!timeStopTutorial && runes && gui.TimeStopCount > 0 && cooldown[2] == 0 && Spawner.Instance.allGuys.Count >= 6)
 		{
 			StartTutorial("TimeStop", "TimeStopButton");
 		}
@@ -473,10 +494,16 @@ public class DragonContoller : Logic
 		zombies = true;
 	}
 
+	/// <summary>The dragon is flown by the flappy mosquito: it keeps the flyer's height.</summary>
 	public void PrepareForMadFlappy()
 	{
 		madFlappy = true;
 		GameObject.Find("Background").transform.FindChild("BackgroundSprite2").gameObject.SetActive(true);
+		startPosition = transform.position;
+		madFlappyGame = (GameObject)Instantiate(madFlappyPrefab);
+		Spawner.Instance.flappyMosquito = madFlappyGame.GetComponentInChildren<FlappyMosquito>().gameObject;
+		tapToFly = madFlappyGame.GetComponentInChildren<TapToFly>();
+		tapToFly.Show(true);
 	}
 
 	public string GetItemsString()

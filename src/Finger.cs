@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The pointing hand of a tutorial screen. Work is called every frame: it fades the hand in or out
-/// and, while shown, taps it up and down over its start position.
+/// and, while shown, taps it up and down over its start position. When its screen appears it logs
+/// the screen and its text.
 /// </summary>
 public class Finger : MonoBehaviour
 {
@@ -17,6 +18,11 @@ public class Finger : MonoBehaviour
 	{
 		sprite = GetComponent<SpriteRenderer>();
 		start = transform.localPosition;
+	}
+
+	void OnEnable()
+	{
+		Debug.Log(transform.parent.name + ": " + transform.parent.GetComponentInChildren<TextMesh>().text);
 	}
 
 	public void Work(bool show)

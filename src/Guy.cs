@@ -248,6 +248,7 @@ public class Guy : Logic
 			if (timer <= 0)
 			{
 				timer = attackCooldown;
+				Debug.Log(name + " attacks");
 				Attack();
 			}
 		}
@@ -260,8 +261,8 @@ public class Guy : Logic
 
 	/// <summary>
 	/// Walks left (right with getBack) to xTargetPosition at speed x gameSpeed x (1-freeze). Being
-	/// there clears dontAttack (under dontMove only for a carried rider). forcedSpeed, when 0 or
-	/// more, sets the speed at once for one frame.
+	/// there clears dontAttack; a rider its carrier holds attacks only while its carrier has it
+	/// there. forcedSpeed, when 0 or more, sets the speed at once for one frame.
 	/// </summary>
 	protected virtual void ProcessMove()
 	{
@@ -283,7 +284,12 @@ public class Guy : Logic
 		{
 			dir = x > xTargetPosition ? -1 : 0;
 		}
-		if ((dir == 0 || (earlyAttack > 0 && x - xTargetPosition <= earlyAttack)) && (!dontMove || carrier))
+		bool there = dir == 0 || (earlyAttack > 0 && x - xTargetPosition <= earlyAttack);
+		if (dontMove && carrier)
+		{
+			dontAttack = !there;
+		}
+		else if (there && !dontMove)
 		{
 			dontAttack = false;
 		}
@@ -389,6 +395,7 @@ public class Guy : Logic
 		{
 			return;
 		}
+		Debug.Log(name + " died");
 		GameObject s = PoolManager.Instance.Get(Smoke);
 		s.transform.position = transform.position + new Vector3(0, 0, -1);
 		Finish();
@@ -519,6 +526,7 @@ public class Guy : Logic
 		}
 		freeze = Mathf.Clamp01(freeze + (direct ? 0.5f : 0.25f));
 		freezeTimer = direct ? 3 : 2;
+		Debug.Log(name + " slowed");
 	}
 
 	/// <summary>Ice crush: shatters a fully frozen unit.</summary>

@@ -1,8 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// Offers full energy for rating the game when energy runs out. mGUI handles "RateUsButton" and
-/// the claim button; the panel's own cross ("CrossRateUs") closes it.
+/// Offers full energy for rating the game when energy runs out: MainPanel's action button becomes
+/// "ClaimEnergy" (handled by mGUI) and the panel's own cross ("CrossRateUs") closes it. The store
+/// link, "RateUsButton", is on the main page: while this panel dims the screen mGUI lets only the
+/// claim and the cross through.
 /// </summary>
 public class RateUsPanel : Panel
 {

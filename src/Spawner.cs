@@ -232,7 +232,7 @@ public class Spawner : Logic
 		while (true)
 		{
 			yield return new WaitForSeconds(challenge == 2 ? 1f : 2.5f);
-			if (allGuys.Count < 8 + survivalTime / 30)
+			if (!mGUI.Instance.GameEnded && allGuys.Count < 8 + survivalTime / 30)
 			{
 				Spawn(kinds[Random.Range(0, kinds.Length)]);
 			}
@@ -253,11 +253,12 @@ public class Spawner : Logic
 	}
 
 	/// <summary>A copy of the named prefab under Background/UnitHolder at position, named like the
-	/// prefab (units are told apart by name).</summary>
+	/// prefab (units are told apart by name). A Boss is always a new copy: it takes the rotation
+	/// (challenge 4, hard mode) in its Start.</summary>
 	GameObject Place(string name, Vector3 position)
 	{
 		GameObject prefab = Prefab(name);
-		GameObject obj = PoolManager.Instance.Get(prefab);
+		GameObject obj = name == "Boss" ? (GameObject)Instantiate(prefab) : PoolManager.Instance.Get(prefab);
 		obj.name = prefab.name;
 		obj.transform.parent = unitHolder;
 		obj.transform.position = position;
@@ -266,7 +267,7 @@ public class Spawner : Logic
 
 	/// <summary>One table entry at the right edge: ground units on the ground line, flyers at their
 	/// prefab's height.</summary>
-	Guy Spawn(string name)
+	public Guy Spawn(string name)
 	{
 		if (name == "HolyTrinity")
 		{
@@ -292,14 +293,15 @@ public class Spawner : Logic
 		{
 			madBomber = (MadBomber)guy;
 		}
-		if (guy is Ship || guy is Tower)
+		if (guy is Ship || guy is Tower || guy is Wasp || guy is Spider)
 		{
 			StartCoroutine(Fill(guy));
 		}
 		return guy;
 	}
 
-	/// <summary>Riders go in a frame later, once the carrier's own Start or Reinit has run.</summary>
+	/// <summary>Riders go in a frame later, once the carrier's own Start or Reinit has run: four on a
+	/// ship, two on a tower, one on a wasp or spider.</summary>
 	IEnumerator Fill(Guy carrier)
 	{
 		yield return null;
@@ -309,6 +311,12 @@ public class Spawner : Logic
 			{
 				FillShip((Ship)carrier, ((Ship)carrier).transformUnitSlot, i);
 			}
+		}
+		else if (carrier is Wasp || carrier is Spider)
+		{
+			// The one rider of a wasp (a Lancer, with whom it still dives) or a spider (who strikes on
+			// its jumps).
+			Connect(carrier, Prefab(carrier is Wasp ? "Lancer" : "Soldier"), "WaspJoint", carrier.transform.position + new Vector3(0, carrier is Wasp ? -0.6f : 0, 0));
 		}
 		else
 		{

@@ -216,14 +216,16 @@ public class Thunder : MonoBehaviour {
 				// secondId the runner-up.
 				if((newTarget-target).magnitude < (firstTarget-target).magnitude)
 				{
-					if(secondId == -1 || (newTarget-target).magnitude > (secondTarget-target).magnitude)
-					{
-						secondTarget = firstTarget;
-						secondId = firstId;
-					}
+					secondTarget = firstTarget;
+					secondId = firstId;
 					firstTarget = newTarget;
 					firstId = t.GetComponent<Guy>().id;
 					continue;
+				}
+				if(secondId == -1 || (newTarget-target).magnitude < (secondTarget-target).magnitude)
+				{
+					secondTarget = newTarget;
+					secondId = t.GetComponent<Guy>().id;
 				}
 			}
 		}

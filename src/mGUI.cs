@@ -1263,7 +1263,6 @@ public class mGUI : Logic {
 	/// </summary>
 	public void ExitToMenu()
 	{
-        StartCoroutine("ExitRoutine");
 		if(!GameEnded)
 		{
             if (HUDFPS.Instance != null)
@@ -1282,6 +1281,7 @@ public class mGUI : Logic {
 			        { "level", (isChallenge ? -Spawner.Instance.currentChallenge : level).ToString()}
               });
 		}
+        StartCoroutine("ExitRoutine");
 	}
 	
 	public void RestartGame()
@@ -1639,6 +1639,7 @@ public class mGUI : Logic {
             
             GamePreloader.Instance.SignOut();
             YesNoPanel.Instance.Show(false);
+            BlackBackground.Instance.Fade = false;
         }
         else if (command.name == "NoButton")
         {

@@ -6,15 +6,6 @@ using UnityEngine;
 
 public static partial class Scene
 {
-	/// <summary>Special tutorials mGUI and the dragon start; each needs a screen "TutorialScreen" + name
-	/// for mGUI to fade it out and free the tutorial slot.</summary>
-	static readonly string[] tutorials = {
-		"Play1", "Play2", "Info", "Mission1", "Mission2", "Mission3", "Mission4",
-		"Upgrades1", "Upgrades2", "Upgrades3", "Upgrades4",
-		"UpgradesSecond1", "UpgradesSecond2", "UpgradesSecond3", "UpgradesSecond4", "UpgradesSecond5",
-		"ManaPotion", "LifePotion", "TimeStop", "Mines", "MissleCrusher",
-	};
-
 	static partial void BuildCore()
 	{
 		Obj("Main Camera", null, 0, 0, -10).AddComponent<Camera>().orthographicSize = 5.4f;
@@ -39,11 +30,15 @@ public static partial class Scene
 		var light = Sprite("Light", background.transform, 0, 0, -5);
 		light.color = new Color(1, 1, 1, 0);
 
-		// Ground with its top on the ground line; screen edges that take missiles out of play.
+		// Ground with its top on the ground line; screen edges (layer 9, which units pass) that take
+		// missiles out of play.
 		Obj("TerrainPhysics", null, 0, -5.8f).AddComponent<BoxCollider2D>().size = new Vector2(40, 4);
-		Obj("OutOfScreen", null, -12.5f, 0).AddComponent<BoxCollider2D>().size = new Vector2(1, 30);
-		Obj("OutOfScreen", null, 14, 0).AddComponent<BoxCollider2D>().size = new Vector2(1, 30);
-		Obj("OutOfScreen", null, 0, 8.5f).AddComponent<BoxCollider2D>().size = new Vector2(30, 1);
+		foreach (var edge in new[] { new[] { -12.5f, 0, 1, 30 }, new[] { 14f, 0, 1, 30 }, new[] { 0, 8.5f, 30, 1 } })
+		{
+			var wall = Obj("OutOfScreen", null, edge[0], edge[1]);
+			wall.layer = 9;
+			wall.AddComponent<BoxCollider2D>().size = new Vector2(edge[2], edge[3]);
+		}
 
 		new GameObject("Timer").AddComponent<Timer>();
 		new GameObject("PoolManager").AddComponent<PoolManager>();
@@ -68,10 +63,6 @@ public static partial class Scene
 		gui.BossFade.destroyWhenFaded = false;
 		Sprite("BossFadeSprite", gui.BossFade.transform).color = Color.black;
 		gui.TutorialScreen = Obj("TutorialScreen");
-		foreach (var name in tutorials)
-		{
-			Obj("TutorialScreen" + name, gui.TutorialScreen.transform).SetActive(false);
-		}
 		gui.ConsumableSmoke = Obj("ConsumableSmoke");
 		gui.ConsumableSmoke.SetActive(false);
 		gui.difficultyInfo = Obj("DifficultyInfo");

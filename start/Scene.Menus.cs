@@ -85,6 +85,7 @@ public static partial class Scene
 		mainPage.missionCounter = Text("MissionCounter", c.transform, 2f, 0.2f);
 		Btn("Credits", c.transform, 0, -1.2f, 3.2f, 0.8f, "Credits");
 		Btn("ExitButton", c.transform, 0, -2.3f, 3.2f, 0.8f, "Exit");
+		Btn("RateUsButton", c.transform, -4.5f, 1f, 2.4f, 0.8f, "Rate us");
 		var eye = Button("FunnyEye", c.transform, 4.5f, 1f, 1.2f, 1.2f);
 		eye.AddComponent<FunnyEye>().eye = Sprite("Eye", eye.transform).transform;
 
@@ -185,6 +186,8 @@ public static partial class Scene
 		c = credits.content = Content(credits);
 		Text("CreditsTitle", c.transform, 0, 3f, "Credits");
 		Text("CreditsLine", c.transform, 0, 2.2f, "Thanks for playing!");
+		Btn("FakeFacebookButton", c.transform, -4f, -0.4f, 2.4f, 0.7f, "Like us");
+		Btn("PreviewButton", c.transform, -4f, -1.2f, 2.4f, 0.7f, "Trailer");
 		string[] cheats = { "CheatLevelsUp", "CheatLevelsDown", "HardLevelUp", "HardLevelDown", "CheatAchi", "CheatMax", "CheatUpg", "CheatReset", "CheatSignOut" };
 		for (int i = 0; i < cheats.Length; i++)
 		{

@@ -31,6 +31,8 @@ public static partial class Scene
 		PanelButton("EndButtonRestart", endScreen.content.transform, -3f, -2.2f, "Restart", endScreen);
 		PanelButton("EndButtonPlayNext", endScreen.content.transform, 0, -2.2f, "Next", endScreen);
 		PanelButton("EndButtonStop", endScreen.content.transform, 3f, -2.2f, "Menu", endScreen);
+		PanelButton("FacebookShareLevel", endScreen.content.transform, -1.5f, -0.6f, "Share", endScreen);
+		PanelButton("TwitterShareLevel", endScreen.content.transform, 1.5f, -0.6f, "Tweet", endScreen);
 		endScreen.content.SetActive(false);
 
 		var items = Obj("ItemsPanel").AddComponent<ItemsPanel>();
@@ -69,8 +71,7 @@ public static partial class Scene
 
 		var rateUs = Obj("RateUs").AddComponent<RateUsPanel>();
 		rateUs.content = Obj("RateUsBox", rateUs.transform);
-		Text("RateUsText", rateUs.content.transform, 0, -3.4f, "Rate us and get full energy");
-		PanelButton("RateUsButton", rateUs.content.transform, -1.5f, -4f, "Rate", rateUs, 2f, 0.6f, -2);
+		Text("RateUsText", rateUs.content.transform, 0, -3.4f, "Out of energy: rate us and claim full energy");
 		rateUs.cross = PanelButton("CrossRateUs", rateUs.content.transform, 1.5f, -4f, "X", rateUs, 0.6f, 0.6f, -2).GetComponent<Collider2D>();
 		rateUs.content.SetActive(false);
 

@@ -30,7 +30,7 @@ public static partial class Scene
 		unitLinks = new List<Action>();
 		Obj("UnitLinks").AddComponent<UnitLinks>();
 		// Missiles and dragon heads (layer 16) pass through units (layers 12 and 20), and so do the
-		// screen edges (moved to layer 9 once built): a diving wasp leaves the screen on the left.
+		// screen edges (layer 9): a diving wasp leaves the screen on the left.
 		Physics2D.IgnoreLayerCollision(16, 12);
 		Physics2D.IgnoreLayerCollision(16, 20);
 		Physics2D.IgnoreLayerCollision(9, 12);
@@ -38,16 +38,6 @@ public static partial class Scene
 		// Units do not push each other, and an aura (layer 20, no body) does not push its owner.
 		Physics2D.IgnoreLayerCollision(12, 20);
 		Physics2D.IgnoreLayerCollision(20, 20);
-		unitLinks.Add(() =>
-		{
-			foreach (BoxCollider2D edge in UnityEngine.Object.FindObjectsOfType<BoxCollider2D>())
-			{
-				if (edge.name == "OutOfScreen")
-				{
-					edge.gameObject.layer = 9;
-				}
-			}
-		});
 
 		string[] summons = { "SkeletonMelee", "SkeletonMelee2", "SkeletonRanged", "SkeletonRanged2", "GhostMelee", "GhostMelee2", "GhostRanged", "GhostRanged2" };
 		for (int i = 0; i < summons.Length; i++)
@@ -65,6 +55,8 @@ public static partial class Scene
 		Thrower(Unit<Guy>("Soldier", 12, 3, 1, 3f, 0.6f, 1f), "Stone", 3);
 		Thrower(Unit<Guy>("Archer", 12, 3, 1, 4.5f, 0.6f, 1f), "MagicBall", 4);
 		Melee(Unit<Guy>("SkeletonMelee", 12, 2, 1.2f, -3.5f, 0.6f, 1f));
+		// A wasp's rider: it strikes once while the dive brings it near the dragon.
+		Melee(Unit<Guy>("Lancer", 12, 2, 1.2f, -3.5f, 0.6f, 1f)).attackCooldown = 1f;
 		Thrower(Unit<Guy>("SkeletonRanged", 12, 2, 1, 3.5f, 0.6f, 1f), "Stone", 3);
 		Melee(Flyer(Unit<Guy>("GhostMelee", 20, 2, 1.2f, -3f, 0.6f, 0.8f), 1f));
 		Thrower(Flyer(Unit<Guy>("GhostRanged", 20, 2, 1, 3f, 0.6f, 0.8f), 1.5f), "Stone", 3);
@@ -206,6 +198,7 @@ public static partial class Scene
 		wasp.attackCooldown = 3;
 		wasp.Damage = 2;
 		wasp.thunderPiriorty = 1;
+		wasp.xWaspTargetPosition = 2f;
 		Sprites(wasp.transform, "WaspTail", "WaspBody", "WaspHead", "WaspHeadphones", "WaspLegs", "WaspWing", "WaspWing2");
 		wasp.GetComponent<Animator>().AddEvent("Attack", 0.3f, "FinishAttack");
 	}
@@ -221,7 +214,9 @@ public static partial class Scene
 
 	static void BuildGolem()
 	{
-		var golem = Unit<Golem>("Golem", 12, 20, 0.5f, -1f, 1.4f, 2f);
+		// A wall for fireball blasts: the units behind it are out of reach.
+		var golem = Unit<Golem>("Golem", 20, 20, 0.5f, -1f, 1.4f, 2f);
+		golem.ProtectFromFireballs = true;
 		golem.UseDieCoroutine = true;
 		golem.earlyAttack = 3;
 		golem.attackCooldown = 4;

@@ -7,6 +7,11 @@ public static partial class Scene
 {
 	static partial void BuildWeapons()
 	{
+		// The dragon's fireballs and ice shards (layer 8) and napalm minis (21) fly through each other:
+		// shards of one volley and minis of one blast start from the same point.
+		Physics2D.IgnoreLayerCollision(8, 8);
+		Physics2D.IgnoreLayerCollision(8, 21);
+		Physics2D.IgnoreLayerCollision(21, 21);
 		var explosion = Effect("Explosion", "TriggerFinish", 0.4f);
 		explosion.AddComponent<Explosion>();
 		var smoke = Effect("Smoke", "TriggerFinish", 0.5f);
@@ -28,11 +33,13 @@ public static partial class Scene
 		Register(flame);
 
 		var miniFireball = MakeFireball("MiniFireball", null, explosion, smoke, flame, null);
+		miniFireball.layer = 21;
 		miniFireball.GetComponent<Rigidbody2D>().gravityScale = 1;
 		Register(miniFireball);
 		Register(MakeFireball("Fireball", null, explosion, smoke, flame, miniFireball));
 
 		var iceShard = Obj("IceShard");
+		iceShard.layer = 8;
 		iceShard.transform.localScale = new Vector3(0.5f, 0.5f, 1);
 		iceShard.AddComponent<SpriteRenderer>();
 		iceShard.AddComponent<Rigidbody2D>().gravityScale = 0;
@@ -85,6 +92,7 @@ public static partial class Scene
 	static GameObject MakeFireball(string name, Transform parent, GameObject explosion, GameObject smoke, GameObject flame, GameObject miniFireball)
 	{
 		var go = Obj(name, parent);
+		go.layer = 8;
 		go.AddComponent<SpriteRenderer>();
 		go.AddComponent<Animator>();
 		go.AddComponent<Rigidbody2D>().gravityScale = 0;

@@ -27,6 +27,7 @@ public static partial class Scene
 			BuildWeapons();
 			BuildCore();
 			BuildTutorials();
+			BuildChallenges();
 		});
 	}
 
@@ -36,6 +37,7 @@ public static partial class Scene
 	static partial void BuildWeapons();
 	static partial void BuildCore();
 	static partial void BuildTutorials();
+	static partial void BuildChallenges();
 
 	/// <summary>An empty object at a local position.</summary>
 	public static GameObject Obj(string name, Transform parent = null, float x = 0, float y = 0, float z = 0)

@@ -13,10 +13,13 @@ static class TestGame
 		prefs = prefs ?? Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".prefs");
 		Host.Reset(prefs);
 		Scene.Build();
-		Host.Step();
 		if (!tutorials)
 		{
 			mGUI.Instance.tutorialInProgress = "none";
+		}
+		Host.Step();
+		if (!tutorials)
+		{
 			DragonContoller.Instance.lifePotionTutorial = true;
 			DragonContoller.Instance.manaPotionTutorial = true;
 			DragonContoller.Instance.timeStopTutorial = true;

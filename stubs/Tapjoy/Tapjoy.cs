@@ -57,6 +57,19 @@ namespace TapjoyUnity
 			if (OnSpendCurrencyResponse != null) OnSpendCurrencyResponse(Currency, balance);
 		}
 
+		/// <summary>A fresh SDK: not connected, balance 0, no listeners. Its state is static and outlives a
+		/// scene, so tests call this before starting one.</summary>
+		public static void Reset()
+		{
+			balance = 0;
+			connected = false;
+			OnEarnedCurrency = null;
+			OnGetCurrencyBalanceResponse = null;
+			OnGetCurrencyBalanceResponseFailure = null;
+			OnSpendCurrencyResponse = null;
+			OnSpendCurrencyResponseFailure = null;
+		}
+
 		/// <summary>Credits points as the offer wall would; only tests call it.</summary>
 		public static void AwardCurrency(int amount)
 		{
