@@ -24,6 +24,30 @@ public class Missle : Logic
 		headToHit = -1;
 	}
 
+	/// <summary>
+	/// A tap on a flying missile whose crush mark is shown smashes it; the first one ends the
+	/// MissleCrusher tutorial.
+	/// </summary>
+	void Update()
+	{
+		if (!fading && BombcrushHolder && BombcrushHolder.gameObject.activeSelf && Input.GetMouseButtonDown(0)
+			&& GetComponent<Collider2D>().OverlapPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition)))
+		{
+			fading = true;
+			if (mGUI.Instance.SpecialTutorial == "MissleCrusher")
+			{
+				mGUI.Instance.showTutorial = false;
+			}
+			if (Spawner.Instance.madBomber)
+			{
+				Spawner.Instance.madBomber.firstCrush = false;
+			}
+			PoolManager.Instance.Get(Smoke).transform.position = transform.position;
+			Debug.Log(name + " crushed");
+			Remove();
+		}
+	}
+
 	public override void OnGameRestart()
 	{
 		base.OnGameRestart();

@@ -105,9 +105,11 @@ public class Ship : Guy {
           }
         }
       // Thaws only strictly between 0 and 1. At 1 the ship is already falling, and at 0 there is
-      // nothing to thaw. At level 50 the factor is 1, giving 0.01 per second at game speed 1.
+      // nothing to thaw. At level 50 the factor is 1, giving 0.01 per second at game speed 1. Below
+      // level 34 the factor is negative and the ice creeps up, held under 1 so that a direct hit
+      // (Slow) still fills it and starts the fall.
       if(frozenEffect < 1 && frozenEffect > 0)
-        frozenEffect = Mathf.Clamp (frozenEffect - Time.deltaTime*Logic.gameSpeed*0.01f*(1-(50-mGUI.Instance.Level)/17), 0, 1.0f);
+        frozenEffect = Mathf.Clamp (frozenEffect - Time.deltaTime*Logic.gameSpeed*0.01f*(1-(50-mGUI.Instance.Level)/17), 0, 0.99f);
 
       FrozenBar.SetValue (frozenEffect, false);
       // balloonLevel is the highest i with frozenEffect above i*0.33. At 0.5 it is 1, and only

@@ -24,6 +24,16 @@ public static partial class Scene
 		}
 	}
 
+	/// <summary>Animator data of the Boss's fall clip: the clip ends by leaving the fall state, so a
+	/// later SetBool("FallDown", true) plays it (and its Landing) again.</summary>
+	class BossFall : MonoBehaviour
+	{
+		void FallEnded()
+		{
+			GetComponent<Animator>().SetBool("FallDown", false);
+		}
+	}
+
 	static partial void BuildUnits()
 	{
 		unitPrefabs = new List<GameObject>();
@@ -403,6 +413,8 @@ public static partial class Scene
 		animator.AddEvent("Special", 0.5f, "ShowRay");
 		animator.AddEvent("Special", 1.5f, "HideRay");
 		animator.AddEvent("FallDown", 1f, "Landing");
+		animator.AddEvent("FallDown", 1f, "FallEnded");
+		boss.gameObject.AddComponent<BossFall>();
 
 		string[] trinityMissiles = { "MagicBall", "Stone", "MagicBall" };
 		for (int i = 0; i < 3; i++)
