@@ -40,11 +40,18 @@ public class Logic : MonoBehaviour
 		return new Vector2(vec.x, vec.y);
 	}
 
-	/// <summary>A copy of the live objects, so a hook may register, remove or destroy objects.</summary>
-	static List<Logic> Live()
+	/// <summary>Calls a hook on every live object. It runs over a copy and skips objects destroyed on
+	/// the way, so a hook may register, remove or destroy objects.</summary>
+	static void Notify(System.Action<Logic> hook)
 	{
 		registered.RemoveAll(l => l == null);
-		return new List<Logic>(registered);
+		foreach (Logic l in new List<Logic>(registered))
+		{
+			if (l != null)
+			{
+				hook(l);
+			}
+		}
 	}
 
 	public static void GameStart()
@@ -54,13 +61,7 @@ public class Logic : MonoBehaviour
 		slowDown = false;
 		gameSpeed = 1;
 		Time.timeScale = 1;
-		foreach (Logic l in Live())
-		{
-			if (l != null)
-			{
-				l.OnGameStart();
-			}
-		}
+		Notify(l => l.OnGameStart());
 	}
 
 	/// <summary>Stops game time. Called every frame while a rune tutorial shows, so it only notifies
@@ -73,26 +74,14 @@ public class Logic : MonoBehaviour
 			return;
 		}
 		paused = true;
-		foreach (Logic l in Live())
-		{
-			if (l != null)
-			{
-				l.OnGamePause();
-			}
-		}
+		Notify(l => l.OnGamePause());
 	}
 
 	public static void GameResume()
 	{
 		paused = false;
 		Time.timeScale = 1;
-		foreach (Logic l in Live())
-		{
-			if (l != null)
-			{
-				l.OnGameResume();
-			}
-		}
+		Notify(l => l.OnGameResume());
 	}
 
 	/// <summary>The time-stop rune: enemies run at a quarter speed for 10 seconds times the rune
@@ -123,13 +112,7 @@ public class Logic : MonoBehaviour
 		slowDown = false;
 		gameSpeed = 1;
 		Time.timeScale = 1;
-		foreach (Logic l in Live())
-		{
-			if (l != null)
-			{
-				l.OnGameRestart();
-			}
-		}
+		Notify(l => l.OnGameRestart());
 	}
 
 	public virtual void OnGameStart()
