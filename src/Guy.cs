@@ -332,7 +332,7 @@ public class Guy : Logic
 	}
 
 	/// <summary>Throws `missle` from MissleSlot on an arc that reaches the head in about
-	/// flyTimeFactor seconds.</summary>
+	/// flyTimeFactor seconds; it deals this unit's Damage.</summary>
 	protected virtual void ReleaseMissleInternal(int head)
 	{
 		missleToRelease = false;
@@ -344,6 +344,7 @@ public class Guy : Logic
 		float g = 9.81f * rb.gravityScale;
 		rb.velocity = new Vector2(d.x / t, d.y / t + 0.5f * g * t);
 		m.GetComponent<Missle>().guyId = id;
+		m.GetComponent<Missle>().damage = Damage;
 	}
 
 	protected virtual void ReleaseMount()
@@ -749,12 +750,12 @@ public class Guy : Logic
 		}
 	}
 
-	/// <summary>Regrows and refills a broken aura after 5 s unless blockAura.</summary>
+	/// <summary>Regrows and refills a broken aura after 5 s unless blockAura or its owner is dead.</summary>
 	protected IEnumerator AuraRegeneration()
 	{
 		yield return new WaitForSeconds(5f);
 		ClericAura a = FindAura();
-		if (blockAura || !a)
+		if (blockAura || !a || !isAlive)
 		{
 			yield break;
 		}

@@ -39,8 +39,12 @@ public static partial class Scene
 		unitPrefabs = new List<GameObject>();
 		unitLinks = new List<Action>();
 		Obj("UnitLinks").AddComponent<UnitLinks>();
-		// Missiles and dragon heads (layer 16) pass through units (layers 12 and 20), and so do the
-		// screen edges (layer 9): a diving wasp leaves the screen on the left.
+		// Missiles (layer 19, which fireballs pass) fly through each other; they and the dragon heads
+		// (layer 16) pass through units (layers 12 and 20), and so do the screen edges (layer 9): a
+		// diving wasp leaves the screen on the left.
+		Physics2D.IgnoreLayerCollision(19, 19);
+		Physics2D.IgnoreLayerCollision(19, 12);
+		Physics2D.IgnoreLayerCollision(19, 20);
 		Physics2D.IgnoreLayerCollision(16, 12);
 		Physics2D.IgnoreLayerCollision(16, 20);
 		Physics2D.IgnoreLayerCollision(9, 12);
@@ -57,13 +61,11 @@ public static partial class Scene
 
 		// Missiles.
 		Missile<Stone>("Stone", 2);
-		var magicBall = Missile<MagicBall>("MagicBall", 1).GetComponent<MagicBall>();
-		Link("Explosion", p => magicBall.explosionPrefab = p);
 		Missile<Stone>("Bomb", 3);
 
 		// Foot units.
 		Thrower(Unit<Guy>("Soldier", 12, 3, 1, 3f, 0.6f, 1f), "Stone", 3);
-		Thrower(Unit<Guy>("Archer", 12, 3, 1, 4.5f, 0.6f, 1f), "MagicBall", 4);
+		Thrower(Unit<Guy>("Archer", 12, 3, 1, 4.5f, 0.6f, 1f), "Stone", 4);
 		Melee(Unit<Guy>("SkeletonMelee", 12, 2, 1.2f, -3.5f, 0.6f, 1f));
 		// A wasp's rider: it strikes once while the dive brings it near the dragon.
 		Melee(Unit<Guy>("Lancer", 12, 2, 1.2f, -3.5f, 0.6f, 1f)).attackCooldown = 1f;
@@ -116,7 +118,7 @@ public static partial class Scene
 	static GameObject Missile<T>(string name, float damage) where T : Missle
 	{
 		var go = Obj(name);
-		go.layer = 16;
+		go.layer = 19;
 		go.AddComponent<SpriteRenderer>();
 		go.AddComponent<Rigidbody2D>().gravityScale = 1;
 		go.AddComponent<CircleCollider2D>().radius = 0.15f;
@@ -159,7 +161,8 @@ public static partial class Scene
 		return guy;
 	}
 
-	/// <summary>The "Attack" clip releases the missile at 0.4 s from a slot above the unit.</summary>
+	/// <summary>The "Attack" clip releases the missile at 0.4 s from a slot above the unit; the unit
+	/// deals the missile's damage.</summary>
 	static T Thrower<T>(T guy, string missile, float cooldown) where T : Guy
 	{
 		guy.attackCooldown = cooldown;
@@ -167,7 +170,11 @@ public static partial class Scene
 		{
 			guy.MissleSlot = Obj("MissleSlot", guy.transform, -0.3f, 0.8f);
 		}
-		Link(missile, p => guy.missle = p);
+		Link(missile, p =>
+		{
+			guy.missle = p;
+			guy.Damage = p.GetComponent<Missle>().damage;
+		});
 		guy.GetComponent<Animator>().AddEvent("Attack", 0.4f, "ReleaseMissle");
 		return guy;
 	}
@@ -320,6 +327,7 @@ public static partial class Scene
 		ship.rotationCurve = Curve(0, 0, 1, 1);
 		ship.CanonCurve = Curve(0, 0, 1, 1);
 		Link("Smoke", p => ship.CanonSmoke = p);
+		ship.Damage = 2;
 		Link("Stone", p => ship.missle = p);
 		ship.GetComponent<Animator>().AddEvent("Die", 0.5f, "DieShip");
 	}
@@ -416,7 +424,6 @@ public static partial class Scene
 		animator.AddEvent("FallDown", 1f, "FallEnded");
 		boss.gameObject.AddComponent<BossFall>();
 
-		string[] trinityMissiles = { "MagicBall", "Stone", "MagicBall" };
 		for (int i = 0; i < 3; i++)
 		{
 			var trinity = Boss(Flyer(Unit<HolyTrinity>("HolyTrinity" + i, 20, 20, 1f, 10f, 0.8f, 1.2f), 1.5f + i), 5);
@@ -426,7 +433,8 @@ public static partial class Scene
 			trinity.Cleric = i == 2;
 			trinity.attackCooldown = 3;
 			trinity.MissleSlot = Obj("MissleSlot", trinity.transform, -0.5f, 0.3f);
-			Link(trinityMissiles[i], p => trinity.missle = p);
+			trinity.Damage = 2;
+			Link("Stone", p => trinity.missle = p);
 			Aura(trinity, 1.2f);
 			trinity.GetComponent<Animator>().AddEvent("Attack", 0.4f, i == 0 ? "ReleaseMissle" : i == 1 ? "MeleeAttack" : "FinishAttack");
 		}

@@ -77,7 +77,8 @@ public class UnitTests : IDisposable
 		var ship = Spawn<Ship>("Ship", 4.2f);
 		Host.Run(6);
 		Assert.Equal(4, ship.riders.Count);
-		Assert.Equal(dragon.maxLife - 2, dragon.life);
+		// One cannon ball and three of the archers' stones.
+		Assert.Equal(dragon.maxLife - 8, dragon.life);
 		for (int i = 0; i < 16; i++)
 		{
 			ship.Slow(true);
@@ -146,7 +147,7 @@ public class UnitTests : IDisposable
 		var spider = Spawn<Spider>("Spider", 4.3f);
 		Host.Run(4.5f);
 		Assert.NotNull(spider.GetWaspRider());
-		Assert.Equal(dragon.maxLife - 1, dragon.life);
+		Assert.Equal(dragon.maxLife - 2, dragon.life);
 		TestGame.Fire("HolderTop", 1, -3.3f, 1);
 		Assert.Equal(5.5f, spider.xTargetPosition, 3);
 		Assert.True(spider.transform.position.x > 4.5f);
@@ -260,6 +261,26 @@ public class UnitTests : IDisposable
 	}
 
 	[Fact]
+	public void TheClericsVolleyOfThreeAllReachTheHeadsWithItsDamage()
+	{
+		Round();
+		Spawner.Instance.Spawn("HolyTrinity");
+		Host.Run(1);
+		var trinity = Spawner.Instance.holyTrinity;
+		trinity[0].Explode(0, 99, true);
+		trinity[1].Explode(0, 99, true);
+		trinity[2].waitWithAttack = true;
+		Host.Run(3);
+		RunUntil(() => Missiles(trinity[2]) == 0);
+		trinity[2].Damage = 4;
+		float life = dragon.life;
+		trinity[2].FinishAttack();
+		Assert.Equal(3, Missiles(trinity[2]));
+		Host.Run(2);
+		Assert.Equal(life - 12, dragon.life);
+	}
+
+	[Fact]
 	public void MadBomberFiresVolleysAndATapCrushesAMissile()
 	{
 		Round();
@@ -341,5 +362,23 @@ public class UnitTests : IDisposable
 		Assert.Equal(auras[0].maxLifes, auras[0].lifes);
 		Assert.True(auras[0].GetComponent<Collider2D>().enabled);
 		Assert.Equal(0, auras[1].lifes);
+	}
+
+	[Fact]
+	public void ABrokenAuraDoesNotRegrowOnceItsOwnerIsDead()
+	{
+		Round();
+		Spawner.Instance.Spawn("HolyTrinity");
+		Host.Run(1);
+		Guy archer = Spawner.Instance.holyTrinity[0];
+		ClericAura aura = UnityEngine.Object.FindObjectsOfType<ClericAura>().Single(a => a.follow == archer.gameObject);
+		while (aura.lifes > 0)
+		{
+			aura.Damage(1);
+		}
+		archer.Explode(0, 99, true);
+		Host.Run(6);
+		Assert.True(archer.gameObject.activeSelf);
+		Assert.False(aura.GetComponent<Collider2D>().enabled);
 	}
 }
