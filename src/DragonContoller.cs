@@ -469,7 +469,7 @@ public class DragonContoller : Logic
 
 	public bool UseManaPotion()
 	{
-		if (!alive || !Logic.gameStarted)
+		if (!alive || !Logic.gameStarted || mana >= maxMana)
 		{
 			return false;
 		}

@@ -2,27 +2,17 @@ using UnityEngine;
 
 /// <summary>
 /// Offers full energy for rating the game when energy runs out: MainPanel's action button becomes
-/// "ClaimEnergy" (handled by mGUI) and the panel's own cross ("CrossRateUs") closes it. The store
+/// "ClaimEnergy" and the panel's own cross ("CrossRateUs") closes it, both handled by mGUI. The store
 /// link, "RateUsButton", is on the main page: while this panel dims the screen mGUI lets only the
 /// claim and the cross through.
 /// </summary>
 public class RateUsPanel : Panel
 {
 	public static RateUsPanel Instance;
-	public Collider2D cross;
 
 	void Awake()
 	{
 		Instance = this;
-	}
-
-	void Update()
-	{
-		if (IsShowing() && Input.GetMouseButtonUp(0) && Physics2D.OverlapPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition)) == cross)
-		{
-			Show(false);
-			BlackBackground.Instance.Fade = false;
-		}
 	}
 
 	/// <summary>Showing dims the screen behind, so only the panel's buttons respond.</summary>

@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Music and sound effects by id. There is no sound device here: a sound is one of a few
-/// AudioSource components that plays nothing, and loops are only counted.
+/// Music and sound effects by id. There is no sound device here: a sound starts one of a few
+/// AudioSource components with a blank clip, unless sound is off or faded out; the music plays on a
+/// source of its own while it is on and not faded out. The unit loops are only counted.
 /// </summary>
 public class mAudioManager : Logic
 {
@@ -27,6 +28,7 @@ public class mAudioManager : Logic
 	public int shipLoops;
 	public int rollingLoops;
 	AudioSource[] sources;
+	AudioSource music;
 	int lastSource;
 
 	void Awake()
@@ -36,6 +38,23 @@ public class mAudioManager : Logic
 		for (int i = 0; i < sources.Length; i++)
 		{
 			sources[i] = gameObject.AddComponent<AudioSource>();
+			sources[i].clip = AudioClip.Create("Sound", 44100, 1, 44100, false);
+		}
+		music = gameObject.AddComponent<AudioSource>();
+		music.clip = AudioClip.Create("Music", 44100, 1, 44100, false);
+		music.loop = true;
+	}
+
+	void Update()
+	{
+		bool play = musicOn && !musicFadedOut;
+		if (play && !music.isPlaying)
+		{
+			music.Play();
+		}
+		else if (!play && music.isPlaying)
+		{
+			music.Stop();
 		}
 	}
 
@@ -81,16 +100,22 @@ public class mAudioManager : Logic
 		soundFadedOut = false;
 	}
 
-	/// <summary>A handle for a new sound: the next source, round robin.</summary>
+	/// <summary>A handle for a new sound: the next source, round robin, started unless sound is off
+	/// or faded out.</summary>
 	int Take()
 	{
 		lastSource = (lastSource + 1) % sources.Length;
 		sources[lastSource].loop = false;
+		if (soundOn && !soundFadedOut)
+		{
+			sources[lastSource].Play();
+		}
 		return lastSource;
 	}
 
 	public void PlayGui(int index)
 	{
+		Take();
 	}
 
 	public int PlayVar(int index)
@@ -100,22 +125,27 @@ public class mAudioManager : Logic
 
 	public void WeaponAttack(int index)
 	{
+		Take();
 	}
 
 	public void DeathSound(int index)
 	{
+		Take();
 	}
 
 	public void DragonShot(int index)
 	{
+		Take();
 	}
 
 	public void PlayDragon(int index)
 	{
+		Take();
 	}
 
 	public void Sparks()
 	{
+		Take();
 	}
 
 	/// <summary>Starts the flame loop; the handle goes to Stop.</summary>
@@ -137,6 +167,7 @@ public class mAudioManager : Logic
 		if (soundId >= 0)
 		{
 			sources[soundId].loop = false;
+			sources[soundId].Stop();
 		}
 	}
 

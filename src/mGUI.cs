@@ -251,11 +251,10 @@ public class mGUI : Logic {
         {
             ShowBanner();
         }
+		CheckRefill();
 		ShowGui(false);
 
         mAudioManager.Instance.SetMusicType(mAudioManager.MusicType.menu);
-
-		CheckRefill();
 
         menuStyle.normal.textColor = textColor;
         menuStyle.font = font;
@@ -1002,17 +1001,17 @@ public class mGUI : Logic {
         float timeToRegen = 6 - UpgradesPage.Instance.upgrades[4, 0].CurrentLevel;
         while (lifePotionUsed.AddHours(timeToRegen) < DateTime.Now)
         {
-            LifePotionsCount = Mathf.Min((int)UpgradesPage.Instance.upgrades[4, 0].GetCurrentValue(), LifePotionsCount+1);
+            LifePotionsCount = Mathf.Min(Mathf.Max((int)UpgradesPage.Instance.upgrades[4, 0].GetCurrentValue(), LifePotionsCount), LifePotionsCount+1);
             lifePotionUsed = lifePotionUsed.AddHours(timeToRegen);
         }
         while (manaPotionUsed.AddHours(timeToRegen) < DateTime.Now)
         {
-            ManaPotionsCount = Mathf.Min((int)UpgradesPage.Instance.upgrades[4, 0].GetCurrentValue(), ManaPotionsCount + 1);
+            ManaPotionsCount = Mathf.Min(Mathf.Max((int)UpgradesPage.Instance.upgrades[4, 0].GetCurrentValue(), ManaPotionsCount), ManaPotionsCount + 1);
             manaPotionUsed = manaPotionUsed.AddHours(timeToRegen);
         }
         while (timeStopUsed.AddHours(timeToRegen) < DateTime.Now)
         {
-            TimeStopCount = Mathf.Min((int)UpgradesPage.Instance.upgrades[4, 0].GetCurrentValue(), TimeStopCount + 1);
+            TimeStopCount = Mathf.Min(Mathf.Max((int)UpgradesPage.Instance.upgrades[4, 0].GetCurrentValue(), TimeStopCount), TimeStopCount + 1);
             timeStopUsed = timeStopUsed.AddHours(timeToRegen);
         }
         while (energyUsed.AddMinutes(energyRegenTime) < DateTime.Now)
@@ -1669,6 +1668,16 @@ public class mGUI : Logic {
             Pages[page].Show(true);
             // Marks the menu as the foreground, which hides tutorial overlays and blocks the rune
             // buttons.
+            background = true;
+        }
+        else if (command.name == "CrossRateUs")
+        {
+            // Closing the offer leaves the player on the main page, with no reward.
+            BlackBackground.Instance.Fade = false;
+            RateUsPanel.Instance.Show(false);
+            MainPanel.Instance.ShowClaimEnergyButton(false);
+            page = (int)PAGE.Main;
+            Pages[page].Show(true);
             background = true;
         }
         else if (command.name == "CrossSocialReward")

@@ -72,7 +72,7 @@ public static partial class Scene
 		var rateUs = Obj("RateUs").AddComponent<RateUsPanel>();
 		rateUs.content = Obj("RateUsBox", rateUs.transform);
 		Text("RateUsText", rateUs.content.transform, 0, -3.4f, "Out of energy: rate us and claim full energy");
-		rateUs.cross = PanelButton("CrossRateUs", rateUs.content.transform, 1.5f, -4f, "X", rateUs, 0.6f, 0.6f, -2).GetComponent<Collider2D>();
+		PanelButton("CrossRateUs", rateUs.content.transform, 1.5f, -4f, "X", rateUs, 0.6f, 0.6f, -2);
 		rateUs.content.SetActive(false);
 
 		var social = Obj("SocialReward").AddComponent<SocialRewardPanel>();

@@ -109,17 +109,27 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void TheMusicSwitchTurnsMusicOffAndStaysOff()
+	public void TheMusicAndSoundSwitchesSilenceTheirSourcesAndStayOff()
 	{
 		string prefs = TestGame.Start();
+		Assert.True(mAudioManager.Instance.GetComponents<AudioSource>().Single(s => s.loop).isPlaying);
 		TestGame.Tap("MusicButton");
-		Assert.False(mAudioManager.Instance.musicOn);
+		Assert.False(mAudioManager.Instance.GetComponents<AudioSource>().Single(s => s.loop).isPlaying);
 		Assert.True(mAudioManager.Instance.soundOn);
 		TestGame.Start(prefs);
-		Assert.False(mAudioManager.Instance.musicOn);
+		var sources = mAudioManager.Instance.GetComponents<AudioSource>();
+		Assert.False(sources.Single(s => s.loop).isPlaying);
 		Assert.Contains("Music: off", Host.ScreenTexts());
+		TestGame.Tap("MusicButton");
+		Assert.True(sources.Single(s => s.loop).isPlaying);
+		Host.Run(1);
+		mAudioManager.Instance.PlayGui(0);
+		Assert.Equal(2, sources.Count(s => s.isPlaying));
 		TestGame.Tap("SoundButton");
 		Assert.False(mAudioManager.Instance.soundOn);
+		Host.Run(1);
+		mAudioManager.Instance.PlayGui(0);
+		Assert.Single(sources, s => s.isPlaying);
 	}
 
 	[Fact]

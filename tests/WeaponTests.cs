@@ -67,7 +67,7 @@ public class WeaponTests
 		Assert.True(skeleton.lifeFloat < skeleton.maxLife);
 		Host.Run(3f);
 		Assert.Equal(0, Active<FlameGround>());
-		Assert.DoesNotContain(mAudioManager.Instance.GetComponents<AudioSource>(), s => s.loop);
+		Assert.Single(mAudioManager.Instance.GetComponents<AudioSource>(), s => s.loop);
 		Assert.Empty(Host.Exceptions);
 	}
 

@@ -75,6 +75,11 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public float length { get; set; }
+		/// <summary>A blank clip of lengthSamples / frequency seconds.</summary>
+		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+		{
+			return new AudioClip { name = name, length = (float)lengthSamples / frequency };
+		}
 	}
 	/// <summary>Plays nothing; isPlaying is true after Play while looping or until the clip's length has passed.</summary>
 	public class AudioSource : Behaviour
