@@ -54,7 +54,16 @@ public class AchievementsPage : Page
 	public void AddAchievementState(ACH achievement, int amount)
 	{
 		int before = ClaimableCount();
+		int previous = progress[(int)achievement];
 		progress[(int)achievement] += amount;
+		for (int i = 0; i < types.Length; i++)
+		{
+			// An achievement completed while a round runs offers to share it.
+			if (loaded && !Logic.paused && types[i] == achievement && previous < goals[i] && IsPartCompleted(i))
+			{
+				mGUI.Instance.ShowSocialReward(Describe(types[i], goals[i]));
+			}
+		}
 		for (int i = 0; i < quests.Length; i++)
 		{
 			if (questTypes[quests[i]] == achievement)

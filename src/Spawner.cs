@@ -123,6 +123,7 @@ public class Spawner : Logic
 		spawnedOut = false;
 		survivalTime = 0;
 		previousReward = 0;
+		MainPanel.Instance.SetLevelProgress(0);
 		if (mGUI.Instance.isChallenge)
 		{
 			rotation = 0;

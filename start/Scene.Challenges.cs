@@ -23,7 +23,7 @@ public static partial class Scene
 		flyer.AddComponent<FlappyMosquito>().smokeCrash = Obj("SmokeCrash", flyer.transform, 0, -0.3f).AddComponent<ParticleBurst>();
 
 		// The heart: Vertical bobs it up and down from the left edge, Horizontal carries it across the
-		// screen in 8 s, one pass per Show.
+		// screen in 8 s, one pass per Show. Its layer (22) meets only the flyer's.
 		var holder = Obj("BonusHolder", set.transform).AddComponent<BonusHolder>();
 		holder.vertical = Obj("Vertical", holder.transform, -12, 0).AddComponent<Mover>();
 		holder.vertical.timerFactor = 0.25f;
@@ -33,6 +33,14 @@ public static partial class Scene
 		holder.horizontal.xCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 24));
 		var heart = Sprite("Bonus", holder.horizontal.transform);
 		heart.color = Color.red;
+		heart.gameObject.layer = 22;
+		for (int layer = 0; layer < 32; layer++)
+		{
+			if (layer != 16)
+			{
+				Physics2D.IgnoreLayerCollision(22, layer);
+			}
+		}
 		var pickup = heart.gameObject.AddComponent<CircleCollider2D>();
 		pickup.radius = 0.5f;
 		pickup.isTrigger = true;

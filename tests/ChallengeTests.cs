@@ -54,6 +54,7 @@ public class ChallengeTests
 		Dragon.life = Dragon.maxLife / 2;
 		TestGame.Tap("LifePotionButton");
 		Assert.True(Dragon.life > Dragon.maxLife / 2, "life runes work in survival");
+		TestGame.Tap("CrossSocialReward");
 		Host.Run(11.5f);
 		Assert.NotEmpty(Spawner.allGuys);
 		Assert.Equal(10, Spawner.previousReward);
@@ -150,6 +151,7 @@ public class ChallengeTests
 		for (int i = 0; i < 60 && Spawner.rotation == 0; i++)
 		{
 			KillAll();
+			Host.Tap("CrossSocialReward");
 			Host.Run(0.5f);
 		}
 		Assert.Equal(1, Spawner.rotation);
@@ -209,7 +211,7 @@ public class ChallengeTests
 	}
 
 	[Fact]
-	public void TheBonusHeartHealsOnTouchAndHides()
+	public void TheBonusHeartHealsWhenTheFlyerTouchesItAndHidesButAUnitPassesIt()
 	{
 		PlayChallenge(3);
 		GameObject flyer = Spawner.flappyMosquito;
@@ -219,7 +221,10 @@ public class ChallengeTests
 		holder.Show();
 		Host.Step();
 		Assert.True(holder.Bonus.activeSelf);
+		Spawner.Spawn("Soldier").transform.position = holder.Bonus.transform.position;
+		Host.Step();
 		Assert.Equal(10, Dragon.life);
+		Assert.True(holder.Bonus.activeSelf);
 		flyer.transform.position = holder.Bonus.transform.position;
 		Host.Step();
 		Assert.Equal(10 + Dragon.maxLife * 0.2f, Dragon.life, 3);

@@ -113,6 +113,7 @@ public class RoundTests
 		DragonContoller.Instance.life = 10;
 		DragonContoller.Instance.mana = 0;
 		TestGame.Tap("LifePotionButton");
+		TestGame.Tap("CrossSocialReward");
 		TestGame.Tap("ManaPotionButton");
 		TestGame.Tap("TimeStopButton");
 		Assert.Equal(new[] { 1, 1, 1 }, new[] { gui.LifePotionsCount, gui.ManaPotionsCount, gui.TimeStopCount });
@@ -125,6 +126,26 @@ public class RoundTests
 		Host.Run(31);
 		Assert.Equal(0, ItemsPanel.Instance.cooldownValues[0]);
 		Assert.False(Logic.slowDown);
+	}
+
+	[Fact]
+	public void AnAchievementCompletedInARoundIsOfferedForSharingAndTheCrossResumes()
+	{
+		StartLevelZero();
+		DragonContoller.Instance.mana = 0;
+		TestGame.Tap("ManaPotionButton");
+		Assert.True(SocialRewardPanel.Instance.IsShowing());
+		Assert.Contains("Use 1 rune", Host.ScreenTexts());
+		Assert.True(Logic.paused);
+		var log = new System.Collections.Generic.List<string>();
+		var print = Host.Log;
+		Host.Log = log.Add;
+		TestGame.Tap("TwitterButton");
+		Host.Log = print;
+		Assert.Contains(log, l => l.StartsWith("Application.OpenURL: https://twitter.com/intent/tweet"));
+		TestGame.Tap("CrossSocialReward");
+		Assert.False(SocialRewardPanel.Instance.IsShowing());
+		Assert.False(Logic.paused);
 	}
 
 	[Fact]

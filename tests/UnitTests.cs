@@ -37,6 +37,15 @@ public class UnitTests : IDisposable
 		return (T)guy;
 	}
 
+	/// <summary>A round with the three HolyTrinity bosses on the field.</summary>
+	HolyTrinity[] Trinity()
+	{
+		Round();
+		Spawner.Instance.Spawn("HolyTrinity");
+		Host.Run(1);
+		return Spawner.Instance.holyTrinity;
+	}
+
 	int Logged(string line)
 	{
 		return log.Count(l => l == line);
@@ -244,10 +253,7 @@ public class UnitTests : IDisposable
 	[Fact]
 	public void HolyTrinityVolleysGrowAsPartnersDieAndTheClericsDeathStripsTheAuras()
 	{
-		Round();
-		Spawner.Instance.Spawn("HolyTrinity");
-		Host.Run(1);
-		var trinity = Spawner.Instance.holyTrinity;
+		var trinity = Trinity();
 		ClericAura aura = UnityEngine.Object.FindObjectsOfType<ClericAura>().Single(a => a.follow == trinity[1].gameObject);
 		Func<int> volley = () => { int before = Missiles(trinity[1]); trinity[1].MeleeAttack(); return Missiles(trinity[1]) - before; };
 		Assert.Equal(1, volley());
@@ -263,10 +269,7 @@ public class UnitTests : IDisposable
 	[Fact]
 	public void TheClericsVolleyOfThreeAllReachTheHeadsWithItsDamage()
 	{
-		Round();
-		Spawner.Instance.Spawn("HolyTrinity");
-		Host.Run(1);
-		var trinity = Spawner.Instance.holyTrinity;
+		var trinity = Trinity();
 		trinity[0].Explode(0, 99, true);
 		trinity[1].Explode(0, 99, true);
 		trinity[2].waitWithAttack = true;
@@ -337,10 +340,7 @@ public class UnitTests : IDisposable
 	[Fact]
 	public void AnAuraLosesALifePerHitOrTheDamageAndRegrowsUnlessBlocked()
 	{
-		Round();
-		Spawner.Instance.Spawn("HolyTrinity");
-		Host.Run(1);
-		var trinity = Spawner.Instance.holyTrinity;
+		var trinity = Trinity();
 		var auras = trinity.Select(t => UnityEngine.Object.FindObjectsOfType<ClericAura>().Single(a => a.follow == t.gameObject)).ToArray();
 		float lifes = auras[0].lifes;
 		auras[0].Damage(0.25f);
@@ -367,10 +367,7 @@ public class UnitTests : IDisposable
 	[Fact]
 	public void ABrokenAuraDoesNotRegrowOnceItsOwnerIsDead()
 	{
-		Round();
-		Spawner.Instance.Spawn("HolyTrinity");
-		Host.Run(1);
-		Guy archer = Spawner.Instance.holyTrinity[0];
+		Guy archer = Trinity()[0];
 		ClericAura aura = UnityEngine.Object.FindObjectsOfType<ClericAura>().Single(a => a.follow == archer.gameObject);
 		while (aura.lifes > 0)
 		{
