@@ -343,8 +343,9 @@ public class Guy : Logic
 		float t = flyTimeFactor;
 		float g = 9.81f * rb.gravityScale;
 		rb.velocity = new Vector2(d.x / t, d.y / t + 0.5f * g * t);
-		m.GetComponent<Missle>().guyId = id;
-		m.GetComponent<Missle>().damage = Damage;
+		Missle missile = m.GetComponent<Missle>();
+		missile.guyId = id;
+		missile.damage = Damage;
 	}
 
 	protected virtual void ReleaseMount()

@@ -161,8 +161,7 @@ public static partial class Scene
 		return guy;
 	}
 
-	/// <summary>The "Attack" clip releases the missile at 0.4 s from a slot above the unit; the unit
-	/// deals the missile's damage.</summary>
+	/// <summary>The "Attack" clip releases the missile at 0.4 s from a slot above the unit.</summary>
 	static T Thrower<T>(T guy, string missile, float cooldown) where T : Guy
 	{
 		guy.attackCooldown = cooldown;
@@ -170,13 +169,19 @@ public static partial class Scene
 		{
 			guy.MissleSlot = Obj("MissleSlot", guy.transform, -0.3f, 0.8f);
 		}
+		Throws(guy, missile);
+		guy.GetComponent<Animator>().AddEvent("Attack", 0.4f, "ReleaseMissle");
+		return guy;
+	}
+
+	/// <summary>The unit throws the named missile and deals the missile's damage.</summary>
+	static void Throws(Guy guy, string missile)
+	{
 		Link(missile, p =>
 		{
 			guy.missle = p;
 			guy.Damage = p.GetComponent<Missle>().damage;
 		});
-		guy.GetComponent<Animator>().AddEvent("Attack", 0.4f, "ReleaseMissle");
-		return guy;
 	}
 
 	/// <summary>The "Attack" clip strikes a head at 0.3 s.</summary>
@@ -327,8 +332,7 @@ public static partial class Scene
 		ship.rotationCurve = Curve(0, 0, 1, 1);
 		ship.CanonCurve = Curve(0, 0, 1, 1);
 		Link("Smoke", p => ship.CanonSmoke = p);
-		ship.Damage = 2;
-		Link("Stone", p => ship.missle = p);
+		Throws(ship, "Stone");
 		ship.GetComponent<Animator>().AddEvent("Die", 0.5f, "DieShip");
 	}
 
@@ -433,8 +437,7 @@ public static partial class Scene
 			trinity.Cleric = i == 2;
 			trinity.attackCooldown = 3;
 			trinity.MissleSlot = Obj("MissleSlot", trinity.transform, -0.5f, 0.3f);
-			trinity.Damage = 2;
-			Link("Stone", p => trinity.missle = p);
+			Throws(trinity, "Stone");
 			Aura(trinity, 1.2f);
 			trinity.GetComponent<Animator>().AddEvent("Attack", 0.4f, i == 0 ? "ReleaseMissle" : i == 1 ? "MeleeAttack" : "FinishAttack");
 		}
