@@ -57,7 +57,7 @@ public class Mage : Guy
 	/// </summary>
 	public void customDeath()
 	{
-		StopCoroutine("AttackCoroutine");
+		StopCoroutine("FinishAttack");
 
 		if(blockedHead != -1)
 		{

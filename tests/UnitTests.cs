@@ -198,6 +198,23 @@ public class UnitTests : IDisposable
 	}
 
 	[Fact]
+	public void AMageShockedToDeathBetweenItsBoltsEndsItsStrike()
+	{
+		Round();
+		var mage = Spawn<Mage>("Mage", 5.7f);
+		Host.Run(1);
+		mage.timer = 0.1f;
+		Host.Run(0.65f);
+		Assert.Equal(dragon.maxLife, dragon.life);
+		mage.lifeFloat = 1;
+		mage.Electify(1, true);
+		Host.Run(1);
+		Assert.Equal(1, Logged("Mage died"));
+		Assert.Equal(dragon.maxLife, dragon.life);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
 	public void NecromancerAndLichSummonTheDeadAndTheLichsDeathClearsTheField()
 	{
 		Round();

@@ -298,7 +298,7 @@ namespace UnityEngine
 		{
 			try
 			{
-				if (mi.Invoke(m, mi.GetParameters().Length == 0 ? null : new[] { arg }) is IEnumerator e) m.StartCoroutine(e);
+				if (mi.Invoke(m, mi.GetParameters().Length == 0 ? null : new[] { arg }) is IEnumerator e) m.Start(e, mi.Name);
 			}
 			catch (TargetInvocationException e) { Exception(e.InnerException); }
 			catch (ArgumentException e) { Exception(e); }

@@ -120,7 +120,7 @@ namespace UnityEngine
 			}
 			return Start((IEnumerator)mi.Invoke(this, mi.GetParameters().Length == 0 ? null : new[] { value }), methodName);
 		}
-		Coroutine Start(IEnumerator routine, string name)
+		internal Coroutine Start(IEnumerator routine, string name)
 		{
 			if (!go.activeInHierarchy || go.isAsset)
 			{
