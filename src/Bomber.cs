@@ -86,9 +86,7 @@ public class Bomber : Guy {
 			float timerCanon = 0;
 
 			while (timerCanon < 1f) {
-				// The timer adds its own clamped value, so it roughly doubles each frame and
-				// reaches 1 in a few frames, not in a third of a second.
-				timerCanon +=  Mathf.Clamp (timerCanon + Time.deltaTime * 3*Logic.gameSpeed , 0f, 1f);
+				timerCanon =  Mathf.Clamp (timerCanon + Time.deltaTime * 3*Logic.gameSpeed , 0f, 1f);
 				Canon.transform.localPosition = Vector3.Lerp (startPosition, endPosition, CanonCurve.Evaluate(timerCanon) ); 
 				yield return null;
 
@@ -105,7 +103,7 @@ public class Bomber : Guy {
 			endPosition = startPosition + impact;
 			timerCanon = 0;
 			while (timerCanon < 1f) {
-				timerCanon +=  Mathf.Clamp (timerCanon + Time.deltaTime * 0.5f*Logic.gameSpeed , 0f, 1f);
+				timerCanon =  Mathf.Clamp (timerCanon + Time.deltaTime * 0.5f*Logic.gameSpeed , 0f, 1f);
 				Canon.transform.localPosition = Vector3.Lerp (startPosition, endPosition, timerCanon);
 
 				yield return null;

@@ -362,7 +362,7 @@ public class Ship : Guy {
 
     float timerCanon = 0.0f;
     while(timerCanon < 1.0f){
-      timerCanon+=Mathf.Clamp(timerCanon+Time.deltaTime*4.0f*Logic.gameSpeed, 0.0f, 1.0f);
+      timerCanon=Mathf.Clamp(timerCanon+Time.deltaTime*4.0f*Logic.gameSpeed, 0.0f, 1.0f);
       Canon.transform.localPosition = Vector3.Lerp(startPosition, endPosition, CanonCurve.Evaluate(timerCanon));
       yield return null;
     }
@@ -374,7 +374,7 @@ public class Ship : Guy {
 
     timerCanon = 0.0f;
     while(timerCanon < 1.0f){
-      timerCanon+=Mathf.Clamp(timerCanon+Time.deltaTime*0.25f*Logic.gameSpeed, 0.0f, 1.0f);
+      timerCanon=Mathf.Clamp(timerCanon+Time.deltaTime*0.25f*Logic.gameSpeed, 0.0f, 1.0f);
       Canon.transform.localPosition = Vector3.Lerp(startPosition, endPosition, timerCanon);
       yield return null;
     }

@@ -71,10 +71,16 @@ public class UnitTests : IDisposable
 		var bomber = Spawn<Bomber>("Bomber", 5.2f);
 		RunUntil(() => bomber.waitWithAttack);
 		float life = dragon.life;
+		float x = bomber.transform.position.x;
+		RunUntil(() => dragon.life < life);
+		Host.Run(0.2f);
+		Assert.True(bomber.transform.position.x > x + 0.3f);
+		// The barrel takes 2 s to return before the next shot.
+		Host.Run(1.5f);
+		Assert.Equal(life - 3, dragon.life);
 		RunUntil(() => !bomber.waitWithAttack);
 		Host.Run(0.6f);
 		Assert.Equal(life - 9, dragon.life);
-		Assert.True(bomber.transform.position.x > 5.5f);
 		Assert.Equal(1, Logged("Bomber attacks"));
 		Assert.Empty(Host.Exceptions);
 	}
@@ -88,6 +94,8 @@ public class UnitTests : IDisposable
 		Assert.Equal(4, ship.riders.Count);
 		// One cannon ball and three of the archers' stones.
 		Assert.Equal(dragon.maxLife - 8, dragon.life);
+		// The cannon eases back from its recoil for 4 s.
+		Assert.True(ship.Canon.transform.localPosition.x > -0.99f);
 		for (int i = 0; i < 16; i++)
 		{
 			ship.Slow(true);
