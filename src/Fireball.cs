@@ -100,7 +100,7 @@ public class Fireball : Logic {
 		}
 		// Layer 12 units pass through unless flagged destroyFireball; layers 19 and 16 are
 		// ignored.
-		if((coll.gameObject.layer == 12 && !coll.gameObject.GetComponent<Guy>().destroyFireball) || coll.gameObject.layer == 19 || coll.gameObject.layer == 16) {
+		if((coll.gameObject.layer == 12 && !coll.gameObject.GetComponentInParent<Guy>(true).destroyFireball) || coll.gameObject.layer == 19 || coll.gameObject.layer == 16) {
 			return;
 		}
 		if (coll.gameObject.name == "OutOfScreen") {

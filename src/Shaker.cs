@@ -62,6 +62,7 @@ public class Shaker : MonoBehaviour
 	{
 		if (time >= 1)
 		{
+			mini = true;
 			power = pow*0.4f;
 			time = 0;
 			curve = Random.Range(0,curves.Length);

@@ -22,12 +22,10 @@ public class ThunderPart : MonoBehaviour {
 		GetComponent <SpriteRenderer>().color = c;
 	}
 
-	/// <summary>
-	/// Writes the color back unchanged, so alpha is kept as it is.
-	/// </summary>
 	void Show()
 	{
 		Color c = GetComponent<SpriteRenderer>().color;
+		c.a = 1;
 		GetComponent<SpriteRenderer>().color = c;
 	}
 }

@@ -38,7 +38,7 @@ public class Trebuchet : Guy {
         }
         base.Update();
         resetWarmth += Time.deltaTime;
-        if(resetWarmth == 0.25f)
+        if(resetWarmth >= 0.25f)
         {
             miniWarmth = 0f;
         }

@@ -256,9 +256,9 @@ public class Wasp : Guy
         if (GetComponent<FlappyMosquito>() && GetComponent<FlappyMosquito>().clicked)
         {
             GetComponent<Rigidbody2D>().velocity = new UnityEngine.Vector2(0, squeezePower * (1f - freeze));
+            // Clearing clicked gives one kick per click.
+            GetComponent<FlappyMosquito>().clicked = false;
         }
-        // Clearing clicked gives one kick per click.
-        GetComponent<FlappyMosquito>().clicked = false;
     }
 
     public void SquezeEnd()

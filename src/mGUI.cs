@@ -298,8 +298,8 @@ public class mGUI : Logic {
     }
     private void InitOfferWall()
     {
-        // The null check keeps the static content handlers from being added twice when a second
-        // mGUI instance starts.
+        // The null check keeps the static content handlers from being added twice (TapjoyLoaded
+        // calls this again); OnDestroy clears it, so the next mGUI instance adds its own.
         bool initOfferWall = false;
         if (offerWall == null)
         {
@@ -1046,6 +1046,7 @@ public class mGUI : Logic {
         Tapjoy.OnSpendCurrencyResponseFailure -= Tapjoy_OnSpendCurrencyResponseFailure;
         TJPlacement.OnContentDismiss -= TJPlacement_OnContentDismiss;
         TJPlacement.OnContentShow -= TJPlacement_OnContentShow;
+        offerWall = null;
     }
 
     /// <summary>
@@ -1346,7 +1347,7 @@ public class mGUI : Logic {
     }
 
     /// <summary>
-    /// Marks the named lock as taken and returns the stored value; a missing entry is created as
+    /// Takes the named lock if it is free and says whether it did; a missing entry is created as
     /// taken.
     /// </summary>
     public bool GetLock(string name)
@@ -1356,8 +1357,9 @@ public class mGUI : Logic {
             if (!locks[name])
             {
                 locks[name] = true;
+                return true;
             }
-            return locks[name];
+            return false;
         }
         locks[name] = true;
         return locks[name];

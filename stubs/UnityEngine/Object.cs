@@ -202,7 +202,7 @@ namespace UnityEngine
 		public Component GetComponentInChildren(Type type, bool includeInactive = false) => Tree(includeInactive).SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => Tree(includeInactive).SelectMany(g => g.components.OfType<T>()).ToArray();
-		public T GetComponentInParent<T>() => GetComponentsInParent<T>().FirstOrDefault();
+		public T GetComponentInParent<T>(bool includeInactive = false) => GetComponentsInParent<T>(includeInactive).FirstOrDefault();
 		public T[] GetComponentsInParent<T>(bool includeInactive = false)
 		{
 			var r = new List<T>();
