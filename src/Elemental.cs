@@ -90,12 +90,12 @@ public class Elemental : Guy {
 	/// </summary>
 	protected override IEnumerator Shock() {
 		float dropDownDelay = 0.05f;
-		bool black = true;
+		bool white = true;
 		GetComponent<Rigidbody2D>().velocity = Vector2.zero;
 		GetComponent<Rigidbody2D>().gravityScale = 0;
 		for (int i = 0; i < 10; i++) {
-			Colorize (black ? Color.white : Color.black);
-			black = !black;
+			Colorize (white ? Color.white : Color.black);
+			white = !white;
 				float minFactor = 1f;
 				float maxFactor = 5f;
 				Logic.v3.Set(Random.Range(-1f,1f), Random.Range(-1f,1f),0);

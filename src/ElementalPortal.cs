@@ -12,7 +12,7 @@ public class ElementalPortal : Logic {
 	int lastElemental = -1;
 	public GameObject smoke;
 	public Color[] Colors;
-	float timer2 = 1;
+	float pulseTimer = 1;
 
 	public bool big;
 
@@ -59,8 +59,8 @@ public class ElementalPortal : Logic {
 			// ends.
 			timer = Mathf.Clamp(timer - Time.deltaTime,0,5f);
 			if (timer <= 0) {
-				float z = 0.01f;
-				particleBurst.transform.localPosition = new Vector3 (Random.Range (-z, z), Random.Range (-z, z), -1);
+				float jitter = 0.01f;
+				particleBurst.transform.localPosition = new Vector3 (Random.Range (-jitter, jitter), Random.Range (-jitter, jitter), -1);
 
 				mAudioManager.Instance.WeaponAttack (3);
 				// The returned index selects the burst and tint from Colors, so Colors needs an
@@ -80,18 +80,18 @@ public class ElementalPortal : Logic {
 				} else {
 					// Restarts the pulse that eases the tint back to white, except after the last
 					// spawn, when Deactivate owns the scale.
-					timer2 = 0;
+					pulseTimer = 0;
 				}
 			}
 			
 		}
-		// timer2 starts at 1, so no pulse runs (and lastElemental is never -1 here) before the
+		// pulseTimer starts at 1, so no pulse runs (and lastElemental is never -1 here) before the
 		// first spawn.
-		if (timer2 < 1) {
-			timer2 = Mathf.Clamp(timer2+Time.deltaTime,0,1);
+		if (pulseTimer < 1) {
+			pulseTimer = Mathf.Clamp(pulseTimer+Time.deltaTime,0,1);
 		
-			transform.localScale = scale*curve2.Evaluate (timer2);
-			rotate.GetComponent<SpriteRenderer> ().color = Color.Lerp (Colors [lastElemental], Color.white, timer2);
+			transform.localScale = scale*curve2.Evaluate (pulseTimer);
+			rotate.GetComponent<SpriteRenderer> ().color = Color.Lerp (Colors [lastElemental], Color.white, pulseTimer);
 		}
 		// The -7 kick set on each spawn eases back toward the idle spin of -1.75.
 		rotate.speed = Mathf.Lerp (rotate.speed, -1.75f, Time.deltaTime * 4);

@@ -101,13 +101,13 @@ public class Explosion : Logic {
 									continue;
 								}
 
-								bool prevLive = col.GetComponent<Guy>().isAlive;
+								bool wasAlive = col.GetComponent<Guy>().isAlive;
 								// The signed x offset from the blast centre is passed so the unit
 								// knows which side it was hit from.
 								col.GetComponent<Guy>().Explode(col.transform.position.x - transform.position.x, damage, false);
 								// Counts a Bombs achievement only when this blast turned a living
 								// unit dead.
-								if(prevLive && !col.GetComponent<Guy>().isAlive && AddAchievement) {
+								if(wasAlive && !col.GetComponent<Guy>().isAlive && AddAchievement) {
 									AchievementsPage.Instance.AddAchievementState(AchievementsPage.ACH.Bombs, 1);
 								}
 							} else {
@@ -125,10 +125,10 @@ public class Explosion : Logic {
 										continue;
 									}
 
-									bool prevLive = col.transform.parent.GetComponent<Guy>().isAlive;
+									bool wasAlive = col.transform.parent.GetComponent<Guy>().isAlive;
 									col.transform.parent.GetComponent<Guy>().Explode(col.transform.position.x - transform.position.x, damage, false);
 
-									if(prevLive && !col.transform.parent.GetComponent<Guy>().isAlive && AddAchievement) {
+									if(wasAlive && !col.transform.parent.GetComponent<Guy>().isAlive && AddAchievement) {
 										AchievementsPage.Instance.AddAchievementState(AchievementsPage.ACH.Bombs, 1);
 									}
 								}

@@ -204,27 +204,27 @@ public class Fireball : Logic {
 		// ones one at the contact x.
 		float dx = big ? -0.2f : -0f;
 		for(int i = 0; i < (big ? 3 : 1); i++) {
-			GameObject prefab = (GameObject) Instantiate(flame);
+			GameObject flameObject = (GameObject) Instantiate(flame);
 
 			// All flames sit on the ground line at y -3.8 whatever the contact height.
 			v3.Set(position.x + dx * 1.5f * DragonContoller.Instance.flameRadius, -3.8f, 0);
-			prefab.transform.position = v3;
+			flameObject.transform.position = v3;
 			
 			// flameRadius above 1.5 no longer grows the patch; patches on the sides are shrunk by
 			// 20%.
 			float scale = Random.Range(0.15f, 0.25f) * Mathf.Clamp(DragonContoller.Instance.flameRadius, 0f, 1.5f) * 1.5f;
 			v3.Set((1-Mathf.Abs(dx)) * scale, (1-Mathf.Abs(dx)) * scale, 1);
-			prefab.transform.localScale = v3;
+			flameObject.transform.localScale = v3;
 			
-			prefab.AddComponent<Fade>();
-			prefab.GetComponent<Fade>().time = 0.5f;
+			flameObject.AddComponent<Fade>();
+			flameObject.GetComponent<Fade>().time = 0.5f;
 			// Fade delay and burn duration share the same length, 0.5 plus 2 per unit of
 			// flameRadius.
-			prefab.GetComponent<Fade>().delay = 0.5f + 2f * DragonContoller.Instance.flameRadius;
-			prefab.GetComponent<FlameGround>().power = DragonContoller.Instance.fireballFlames;
-			prefab.GetComponent<FlameGround>().duration = 0.5f + 2f * DragonContoller.Instance.flameRadius;
+			flameObject.GetComponent<Fade>().delay = 0.5f + 2f * DragonContoller.Instance.flameRadius;
+			flameObject.GetComponent<FlameGround>().power = DragonContoller.Instance.fireballFlames;
+			flameObject.GetComponent<FlameGround>().duration = 0.5f + 2f * DragonContoller.Instance.flameRadius;
 			
-			prefab.transform.parent = GameObject.Find ("Background/UnitHolder").transform;
+			flameObject.transform.parent = GameObject.Find ("Background/UnitHolder").transform;
 			dx += 0.2f;
 		}
 	}

@@ -16,7 +16,7 @@ public class FlameGround : MonoBehaviour {
 	void OnTriggerEnter2D(Collider2D coll) {
 		Guy guy = coll.GetComponent<Guy>();
 		if(guy) {
-			coll.GetComponent<Guy>().WarmUpFlame(power, duration);
+			guy.WarmUpFlame(power, duration);
 		}
 	}
 

@@ -13,11 +13,11 @@ public class GhostElemental : Guy {
 	// Use this for initialization
 	void Start () {
 
-		Transform f = GameObject.Find ("Background/ArchMageFlyPoints").transform;
-		for (int i = 0; i < f.childCount; i++) {
+		Transform flyPointsRoot = GameObject.Find ("Background/ArchMageFlyPoints").transform;
+		for (int i = 0; i < flyPointsRoot.childCount; i++) {
 		
 			// flyPoints must already hold at least as many slots as that object has children.
-			flyPoints [i] = f.GetChild (i);
+			flyPoints [i] = flyPointsRoot.GetChild (i);
 		}
 
 		base.Start ();
@@ -31,12 +31,12 @@ public class GhostElemental : Guy {
 		if (target == null) {
 			oldDirection = direction;
 			flyTimer = 0;
-			Transform lastTarger = target;
+			Transform lastTarget = target;
 			// Loops until a different point is picked, so one fly point would loop forever; the
 			// first pick has no previous target.
 			do {
 				target = flyPoints [Random.Range (0, flyPoints.Length)];
-			} while(target == lastTarger);
+			} while(target == lastTarget);
 		} else {
 			flyTimer = Mathf.Clamp (flyTimer + Time.deltaTime * Logic.gameSpeed, 0, 1);
 			// The heading turns from the old one to the new target over one second of game time
@@ -48,10 +48,10 @@ public class GhostElemental : Guy {
 			if ((V2 (transform.position) - V2 (target.position)).magnitude < 1) {
 				oldDirection = direction;
 				flyTimer = 0;
-				Transform lastTarger = target;
+				Transform lastTarget = target;
 				do {
 					target = flyPoints [Random.Range (0, flyPoints.Length)];
-				} while(target == lastTarger);
+				} while(target == lastTarget);
 			}
 		}
 

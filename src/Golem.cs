@@ -38,11 +38,11 @@ public class Golem : Guy
     // that smoke puff.
     for (int i = 0; i < this.ExplodePositions.Length; ++i)
     {
-      GameObject gameObject = PoolManager.Instance.Get(this.Smoke);
+      GameObject smoke = PoolManager.Instance.Get(this.Smoke);
       mAudioManager.Instance.WeaponAttack(7);
       // z -10 puts the smoke in front of the golem.
-      gameObject.transform.position = this.ExplodePositions[i].position + new Vector3(0.0f, 0.0f, -10f);
-      gameObject.transform.localScale = this.ExplodePositions[i].localScale * 0.4f;
+      smoke.transform.position = this.ExplodePositions[i].position + new Vector3(0.0f, 0.0f, -10f);
+      smoke.transform.localScale = this.ExplodePositions[i].localScale * 0.4f;
       yield return new WaitForSeconds(this.ExplodeCooldowns[i]);
     }
     this.ExplodeInAllDirections(0.5f, false, false);
@@ -83,24 +83,24 @@ public class Golem : Guy
     this.flames[this.color].SetActive(true);
     SpriteRenderer[] renderersOld = this.flames[oldColor].GetComponentsInChildren<SpriteRenderer>();
     SpriteRenderer[] renderersNew = this.flames[this.color].GetComponentsInChildren<SpriteRenderer>();
-    float timer = 0.0f;
-    while (timer < 1.0f)
+    float fade = 0.0f;
+    while (fade < 1.0f)
     {
-      timer = Mathf.Clamp(timer + Time.deltaTime, 0.0f, 1f);
+      fade = Mathf.Clamp(fade + Time.deltaTime, 0.0f, 1f);
       foreach (SpriteRenderer spriteRenderer in renderersOld)
       {
         Logic.c = spriteRenderer.color;
-        Logic.c.a = 1.0f - timer;
+        Logic.c.a = 1.0f - fade;
         spriteRenderer.color = Logic.c;
       }
       foreach (SpriteRenderer spriteRenderer in renderersNew)
       {
         Logic.c = spriteRenderer.color;
-        Logic.c.a = timer;
+        Logic.c.a = fade;
         spriteRenderer.color = Logic.c;
       }
       foreach (SpriteRenderer spriteRenderer in this.flamesToColorize)
-        spriteRenderer.color = Color.Lerp(this.colors[oldColor], this.colors[this.color], timer);
+        spriteRenderer.color = Color.Lerp(this.colors[oldColor], this.colors[this.color], fade);
       yield return null;
     }
     this.flames[oldColor].SetActive(false);
@@ -150,8 +150,8 @@ public class Golem : Guy
       this.attackCooldown = 2.5f;
       mAudioManager.Instance.WeaponAttack(10);
       DragonContoller.Instance.Damage(this.Damage, 2);
-      GameObject gameObject = PoolManager.Instance.Get(this.Smoke);
-      gameObject.transform.position = this.transform.Find("HandFront").position + new Vector3(0.0f, 0.0f, -10f);
+      GameObject smoke = PoolManager.Instance.Get(this.Smoke);
+      smoke.transform.position = this.transform.Find("HandFront").position + new Vector3(0.0f, 0.0f, -10f);
     }
   }
 
@@ -174,8 +174,8 @@ public class Golem : Guy
       this.attackCooldown = 2.5f;
       mAudioManager.Instance.WeaponAttack(10);
       DragonContoller.Instance.Damage(this.Damage, 2);
-      GameObject gameObject = PoolManager.Instance.Get(this.Smoke);
-      gameObject.transform.position = this.transform.Find("HandMain").position + new Vector3(0.0f, 0.0f, -10f);
+      GameObject smoke = PoolManager.Instance.Get(this.Smoke);
+      smoke.transform.position = this.transform.Find("HandMain").position + new Vector3(0.0f, 0.0f, -10f);
     }
   }
 

@@ -14,10 +14,10 @@ public class HolyTrinity : Guy
 
 	private float flyTimer;
 	private Transform target;
-	private bool ignore;
+	private bool releasedThisFrame;
 
-	private Vector3 pos1 = Vector3.zero;
-	private Vector3 pos2 = Vector3.zero;
+	private Vector3 parkedPosition = Vector3.zero;
+	private Vector3 parkedMountPosition = Vector3.zero;
 
 	private Vector3 oldDirection = Vector3.zero;
 	private Vector3 direction = Vector3.zero;
@@ -28,10 +28,10 @@ public class HolyTrinity : Guy
 	{
 		// The flyPoints array must already be at least as long as this object's child count, or
 		// the assignment throws.
-		Transform ft = GameObject.Find("Background/" + gameObject.name+"FlyPoints").transform;
-		for(int i = 0; i < ft.childCount; i++)
+		Transform flyPointsRoot = GameObject.Find("Background/" + gameObject.name+"FlyPoints").transform;
+		for(int i = 0; i < flyPointsRoot.childCount; i++)
 		{
-			flyPoints[i] = ft.GetChild(i);
+			flyPoints[i] = flyPointsRoot.GetChild(i);
 		}
 		base.Start();
 	}
@@ -46,7 +46,7 @@ public class HolyTrinity : Guy
 		if(cooldown <= 0)
 		{
 			int deads = 0;
-			for(int i = 0; i < 3; i++)
+			for(int i = 0; i < Spawner.Instance.holyTrinity.Length; i++)
 				deads += (Spawner.Instance.holyTrinity[i].isAlive ? 0 : 1);
 			// In challenge 4 or hardcore, rotation becomes the floor of the dead count. For
 			// example, rotation 2 with all three alive still counts as 2 dead.
@@ -76,20 +76,20 @@ public class HolyTrinity : Guy
 			return;
 		
 		int deads = 0;
-		for(int i = 0; i < 3; i++)
+		for(int i = 0; i < Spawner.Instance.holyTrinity.Length; i++)
 			deads += (Spawner.Instance.holyTrinity[i].isAlive ? 0 : 1);
 		deads = Mathf.Clamp(deads, Spawner.Instance.currentChallenge == 4 || mGUI.Instance.hardcore ? Spawner.Instance.rotation : 0, 3);
 
 		// The float result is truncated. At half life, 4*0.5=2, clamped to [1,3], so
 		// Random.Range(1,2) gives 1, plus deads.
-		int num = (int)Random.Range(1f, Mathf.Clamp (4f * (1f-lifeFloat/maxLife),  1f, Spawner.Instance.currentChallenge == 4 || mGUI.Instance.hardcore ? 4f : 3)) + deads;
+		int missileCount = (int)Random.Range(1f, Mathf.Clamp (4f * (1f-lifeFloat/maxLife),  1f, Spawner.Instance.currentChallenge == 4 || mGUI.Instance.hardcore ? 4f : 3)) + deads;
 
 		int rand = Random.Range(0, 4);
 
-		for(int i = 0; i < num; i++)
+		for(int i = 0; i < missileCount; i++)
 		{
-			// Launch slots wrap modulo 4, so a volley of up to 4 uses consecutive distinct slots.
-			ReleaseMissleInternal((rand+num+i)%4);
+			// Head indexes wrap modulo 4, so a volley of up to 4 aims at consecutive distinct heads.
+			ReleaseMissleInternal((rand+missileCount+i)%4);
 		}
 	}
 
@@ -99,17 +99,17 @@ public class HolyTrinity : Guy
 			return;
 		
 		int deads = 0;
-		for(int i = 0; i < 3; i++)
+		for(int i = 0; i < Spawner.Instance.holyTrinity.Length; i++)
 			deads += (Spawner.Instance.holyTrinity[i].isAlive ? 0 : 1);
 		deads = Mathf.Clamp(deads, Spawner.Instance.currentChallenge == 4 || mGUI.Instance.hardcore ? Spawner.Instance.rotation : 0, 3);
 
-		int num = (int)Random.Range(1f, Mathf.Clamp (4f * (1f-lifeFloat/maxLife),  1f, Spawner.Instance.currentChallenge == 4 || mGUI.Instance.hardcore ? 4f : 3)) + deads;
+		int missileCount = (int)Random.Range(1f, Mathf.Clamp (4f * (1f-lifeFloat/maxLife),  1f, Spawner.Instance.currentChallenge == 4 || mGUI.Instance.hardcore ? 4f : 3)) + deads;
 
 		int rand = Random.Range(0, 4);
 		
-		for(int i = 0; i < num; i++)
+		for(int i = 0; i < missileCount; i++)
 		{
-			ReleaseMissleInternal((rand+num+i)%4);
+			ReleaseMissleInternal((rand+missileCount+i)%4);
 		}
 
 	}
@@ -118,23 +118,23 @@ public class HolyTrinity : Guy
 	{
 		if(!isAlive)
 			return;
-		// Update clears ignore every frame, which limits this path to one volley per frame.
-		if(!ignore)
-			ignore = true;
+		// Update clears releasedThisFrame every frame, which limits this path to one volley per frame.
+		if(!releasedThisFrame)
+			releasedThisFrame = true;
 		else
 			return;
 		
 		int deads = 0;
-		for(int i = 0; i < 3; i++)
+		for(int i = 0; i < Spawner.Instance.holyTrinity.Length; i++)
 			deads += (Spawner.Instance.holyTrinity[i].isAlive ? 0 : 1);
 
 		// Unlike Attack and MeleeAttack, the dead count here has no challenge or hardcore floor.
-		int num = (int)Random.Range(1f, Mathf.Clamp (4f * (1f-lifeFloat/maxLife),  1f, Spawner.Instance.currentChallenge == 4 || mGUI.Instance.hardcore ? 4f : 3)) + deads;
+		int missileCount = (int)Random.Range(1f, Mathf.Clamp (4f * (1f-lifeFloat/maxLife),  1f, Spawner.Instance.currentChallenge == 4 || mGUI.Instance.hardcore ? 4f : 3)) + deads;
 		int rand = Random.Range(0, 4);
 
-		for(int i = 0; i < num; i++)
+		for(int i = 0; i < missileCount; i++)
 		{
-			ReleaseMissleInternal((rand+num+i)%4);
+			ReleaseMissleInternal((rand+missileCount+i)%4);
 		}
 	}
 
@@ -148,17 +148,17 @@ public class HolyTrinity : Guy
 		base.LateUpdate();
 		// Runs after the base LateUpdate and re-pins both bodies to the recorded parking spot
 		// every frame.
-		if(dontMove && pos1 != Vector3.zero &&  pos2 != Vector3.zero)
+		if(dontMove && parkedPosition != Vector3.zero &&  parkedMountPosition != Vector3.zero)
 		{
-			transform.position = pos1;
-			mount.transform.position = pos2;
+			transform.position = parkedPosition;
+			mount.transform.position = parkedMountPosition;
 		}
 	}
 
 	protected void Update()
 	{
 		// Cleared before the isAlive check, so the flag resets even after death.
-		ignore = false;
+		releasedThisFrame = false;
 
 		if(!isAlive)
 			return;
@@ -206,10 +206,10 @@ public class HolyTrinity : Guy
 			{
 				// Vector3.zero serves as the "not recorded" marker, so the parking spot is
 				// captured once.
-				if(pos1 == Vector3.zero && pos2 == Vector3.zero)
+				if(parkedPosition == Vector3.zero && parkedMountPosition == Vector3.zero)
 				{
-					pos1 = transform.position;
-					pos2 = mount.transform.position;
+					parkedPosition = transform.position;
+					parkedMountPosition = mount.transform.position;
 				}
 				mount.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
 				GetComponent<Rigidbody2D>().velocity = Vector2.zero;
@@ -247,9 +247,9 @@ public class HolyTrinity : Guy
 			mAudioManager.Instance.WeaponAttack(7);
 			yield return new WaitForSeconds(Random.Range(0.2f, 0.3f));
 		}
-		GameObject o1 = PoolManager.Instance.Get(Smoke);
-		o1.transform.position = transform.position + offset;
-		o1.transform.localScale = o1.transform.localScale * 1.75f;
+		GameObject finalSmoke = PoolManager.Instance.Get(Smoke);
+		finalSmoke.transform.position = transform.position + offset;
+		finalSmoke.transform.localScale = finalSmoke.transform.localScale * 1.75f;
 		ExplodeInAllDirections(2.5f, false, false);
 
 		Die();
@@ -262,7 +262,7 @@ public class HolyTrinity : Guy
 			foreach(ClericAura aura in auras)
 			{
 				aura.Damage(999);
-				for(int i = 0; i < 3; i++)
+				for(int i = 0; i < Spawner.Instance.holyTrinity.Length; i++)
 				{
 					if(Spawner.Instance.holyTrinity[i] != null)
 					{

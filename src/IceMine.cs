@@ -61,16 +61,16 @@ public class IceMine : MonoBehaviour {
 		IceShard.affected.Clear();
 		DragonContoller.Instance.DeactivateMine(gameObject);
 		float arc = 360f;
-		float firstAngle = Random.Range(0f, 360f);
+		float angle = Random.Range(0f, 360f);
 		// At least two shards, spread evenly over the full circle from a random start; e.g. 4
 		// shards land 90 degrees apart.
-		int counter = 2 + DragonContoller.Instance.iceShardCount;
-		for(int i = 0; i < counter; i++) {
+		int shardCount = 2 + DragonContoller.Instance.iceShardCount;
+		for(int i = 0; i < shardCount; i++) {
 			GameObject proj = PoolManager.Instance.Get(iceShard);
 			proj.transform.parent = transform;
 
 			proj.transform.localPosition = Vector3.zero;
-			proj.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, firstAngle));
+			proj.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, angle));
 			float scale = 1;
 
 			// Unparented after placement so shards keep moving once the mine is deactivated.
@@ -78,7 +78,7 @@ public class IceMine : MonoBehaviour {
 			proj.transform.localScale = new Vector3(scale, scale, 1);
 
 			proj.GetComponent<IceShard>().Init();
-			firstAngle += arc / counter;
+			angle += arc / shardCount;
 		}
 	}
 }

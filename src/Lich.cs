@@ -18,8 +18,8 @@ public class Lich : Guy
 	/// </summary>
 	public static List<GameObject> slots = new List<GameObject>();
 	
-	private Vector3 pos1 = Vector3.zero;
-	private Vector3 pos2 = Vector3.zero;
+	private Vector3 parkedPosition = Vector3.zero;
+	private Vector3 parkedMountPosition = Vector3.zero;
 
 	private Vector3 oldDirection = Vector3.zero;
 	private Vector3 direction = Vector3.zero;
@@ -28,10 +28,10 @@ public class Lich : Guy
 
 	private void Start()
 	{
-		Transform ft = GameObject.Find("Background/" + gameObject.name+"FlyPoints").transform;
-		for(int i = 0; i < ft.childCount; i++)
+		Transform flyPointsRoot = GameObject.Find("Background/" + gameObject.name+"FlyPoints").transform;
+		for(int i = 0; i < flyPointsRoot.childCount; i++)
 		{
-			flyPoints[i] = ft.GetChild(i);
+			flyPoints[i] = flyPointsRoot.GetChild(i);
 		}
 
 		if(slots.Count == 0)
@@ -90,14 +90,14 @@ public class Lich : Guy
 			int min = 1;
 			// At 50% lowest health, 6*0.5=3, clamped to [1,5], so the normal draw lies between 1
 			// and 3. The hardcore floor is rotation+1.
-			int max = (int)RandomFromDistribution.RandomRangeNormalDistribution(min, min-1+Mathf.Clamp(6f * (1-lowestHealth/maxLife), Spawner.Instance.currentChallenge == 4 || mGUI.Instance.hardcore ? Spawner.Instance.rotation+1 : 1, 5), RandomFromDistribution.ConfidenceLevel_e._60);
+			int summonCount = (int)RandomFromDistribution.RandomRangeNormalDistribution(min, min-1+Mathf.Clamp(6f * (1-lowestHealth/maxLife), Spawner.Instance.currentChallenge == 4 || mGUI.Instance.hardcore ? Spawner.Instance.rotation+1 : 1, 5), RandomFromDistribution.ConfidenceLevel_e._60);
 			float factor = Mathf.Clamp(lowestHealth/maxLife, Mathf.Clamp(Spawner.Instance.currentChallenge == 4 || mGUI.Instance.hardcore ? Spawner.Instance.rotation * 0.33f : 0, 0, 1), 1);
 			// A crowded field limits summons to one. At 60% health, 1-factor is 0.4, so 13 or more
 			// guys (13/30≈0.43) trigger it.
 			if(Spawner.Instance.allGuys.Count/30f > 1-factor)
-				max = min;
+				summonCount = min;
 			mAudioManager.Instance.PlayVar(22 + Random.Range(0, 2));
-			for(int i = 0; i < max; i++)
+			for(int i = 0; i < summonCount; i++)
 			{
 				Transform slot = slots[(int)RandomFromDistribution.RandomRangeNormalDistribution(0, slots.Count, RandomFromDistribution.ConfidenceLevel_e._60)].transform;
 				Vector3 pos = slot.transform.position;
@@ -127,9 +127,8 @@ public class Lich : Guy
 				slot.transform.position = pos;
 			}
 
-			GameObject o1 = PoolManager.Instance.Get(Smoke);
-			o1.transform.position = smokePos.position + new Vector3(0f, 0f, -1f);
-			o1.transform.localScale = o1.transform.localScale * 1;
+			GameObject finalSmoke = PoolManager.Instance.Get(Smoke);
+			finalSmoke.transform.position = smokePos.position + new Vector3(0f, 0f, -1f);
 		}
 		
 		waitWithAttack = false;
@@ -143,10 +142,10 @@ public class Lich : Guy
 	protected void LateUpdate()
 	{
 		base.LateUpdate();
-		if(dontMove && pos1 != Vector3.zero &&  pos2 != Vector3.zero)
+		if(dontMove && parkedPosition != Vector3.zero &&  parkedMountPosition != Vector3.zero)
 		{
-			transform.position = pos1;
-			mount.transform.position = pos2;
+			transform.position = parkedPosition;
+			mount.transform.position = parkedMountPosition;
 		}
 	}
 
@@ -199,10 +198,10 @@ public class Lich : Guy
 
 			if(dontMove && distance < 0.5f)
 			{
-				if(pos1 == Vector3.zero && pos2 == Vector3.zero)
+				if(parkedPosition == Vector3.zero && parkedMountPosition == Vector3.zero)
 				{
-					pos1 = transform.position;
-					pos2 = mount.transform.position;
+					parkedPosition = transform.position;
+					parkedMountPosition = mount.transform.position;
 				}
 				mount.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
 				GetComponent<Rigidbody2D>().velocity = Vector2.zero;
@@ -241,9 +240,9 @@ public class Lich : Guy
 			mAudioManager.Instance.WeaponAttack(7);
 			yield return new WaitForSeconds(Random.Range(0.2f, 0.3f));
 		}
-		GameObject o1 = PoolManager.Instance.Get(Smoke);
-		o1.transform.position = transform.position + offset;
-		o1.transform.localScale = o1.transform.localScale * 1.75f;
+		GameObject finalSmoke = PoolManager.Instance.Get(Smoke);
+		finalSmoke.transform.position = transform.position + offset;
+		finalSmoke.transform.localScale = finalSmoke.transform.localScale * 1.75f;
 		ExplodeInAllDirections(2.5f, false, false);
 		
 		Die();

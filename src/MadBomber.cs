@@ -8,30 +8,30 @@ public class MadBomber : Guy
 	private float flyTimer;
 	private Transform target;
 
-	private Vector3 pos1 = Vector3.zero;
-	private Vector3 pos2 = Vector3.zero;
+	private Vector3 parkedPosition = Vector3.zero;
+	private Vector3 parkedMountPosition = Vector3.zero;
 
 	private Vector3 oldDirection = Vector3.zero;
 	private Vector3 direction = Vector3.zero;
 
 	public bool firstCrush = true;
 
-	private int cooldown;
+	private int shotCount;
 
-	private bool tutorial;
+	private bool tutorialShown;
 
 	private void Start()
 	{
 		// Challenge mode suppresses the missile tutorial.
 		if(mGUI.Instance.isChallenge)
 		{
-			tutorial = true;
+			tutorialShown = true;
 			firstCrush = false;
 		}
-		Transform ft = GameObject.Find("Background/" + gameObject.name+"FlyPoints").transform;
-		for(int i = 0; i < ft.childCount; i++)
+		Transform flyPointsRoot = GameObject.Find("Background/" + gameObject.name+"FlyPoints").transform;
+		for(int i = 0; i < flyPointsRoot.childCount; i++)
 		{
-			flyPoints[i] = ft.GetChild(i);
+			flyPoints[i] = flyPointsRoot.GetChild(i);
 		}
 		base.Start();
 		
@@ -42,17 +42,17 @@ public class MadBomber : Guy
 	public override void Attack()
 	{
 		base.Attack();
-		// Fires quick 0.3 s shots until cooldown passes 2+rotation, then pauses 4 s. At rotation 0
+		// Fires quick 0.3 s shots until shotCount passes 2+rotation, then pauses 4 s. At rotation 0
 		// that means four quick shots, then the pause.
-		if(cooldown > 2 + Spawner.Instance.rotation)
+		if(shotCount > 2 + Spawner.Instance.rotation)
 		{
-			cooldown = 0;
+			shotCount = 0;
 			attackCooldown = Random.Range(4f, 4f);
 		}
 		else
 		{
 			attackCooldown = Random.Range(0.3f, 0.3f);
-			cooldown++;
+			shotCount++;
 		}
 	}
 
@@ -66,9 +66,9 @@ public class MadBomber : Guy
 	protected override void ReleaseMissle()
 	{
 
-		if(!tutorial)
+		if(!tutorialShown)
 		{
-			tutorial = true;
+			tutorialShown = true;
 			StartCoroutine("LateTutorial");
 		}
 
@@ -77,21 +77,21 @@ public class MadBomber : Guy
 
 		// At 25% life, 5*0.75=3.75, clamped to [1,4], so truncation gives 1 to 3 missiles. In
 		// challenge 4 or hardcore, rotation*0.33 raises the floor.
-		int num = (int)Random.Range(1f, Mathf.Clamp (5f * Mathf.Clamp(1f-lifePercent, Spawner.Instance.currentChallenge == 4 || mGUI.Instance.hardcore ? Spawner.Instance.rotation * 0.33f : 0, 1),  1f, 4f));
+		int missileCount = (int)Random.Range(1f, Mathf.Clamp (5f * Mathf.Clamp(1f-lifePercent, Spawner.Instance.currentChallenge == 4 || mGUI.Instance.hardcore ? Spawner.Instance.rotation * 0.33f : 0, 1),  1f, 4f));
 
 		int rand = Random.Range(0, 4);
 
-		for(int i = 0; i < num; i++)
-			ReleaseMissleInternal((rand+num+i)%4);
+		for(int i = 0; i < missileCount; i++)
+			ReleaseMissleInternal((rand+missileCount+i)%4);
 	}
 
 	protected void LateUpdate()
 	{
 		base.LateUpdate();
-		if(dontMove && pos1 != Vector3.zero &&  pos2 != Vector3.zero)
+		if(dontMove && parkedPosition != Vector3.zero &&  parkedMountPosition != Vector3.zero)
 		{
-			transform.position = pos1;
-			mount.transform.position = pos2;
+			transform.position = parkedPosition;
+			mount.transform.position = parkedMountPosition;
 			// The timer is held at zero while parked.
 			timer = 0;
 		}
@@ -114,12 +114,12 @@ public class MadBomber : Guy
 			oldDirection = direction;
 			flyTimer = 0;
 
-			Transform t = target;
+			Transform previousTarget = target;
 			do
 			{
 				target = flyPoints[Random.Range(0, flyPoints.Length)];
 			}
-			while(target == t);
+			while(target == previousTarget);
 		}
 		else
 		{
@@ -127,8 +127,8 @@ public class MadBomber : Guy
 			if(dontMove)
 			{
 				
-				// Parks at flyPoints[4]. Line 685 also reads flyPoints[5], so at least six points
-				// are required.
+				// Parks at flyPoints[4]. The arrival branch below also reads flyPoints[5], so at least
+				// six points are required.
 				target = flyPoints[4];
 				xTargetPosition = flyPoints[4].transform.position.x + 1f;
 				timer = 0;
@@ -145,10 +145,10 @@ public class MadBomber : Guy
 
 			if(dontMove && distance < 0.5f)
 			{
-				if(pos1 == Vector3.zero && pos2 == Vector3.zero)
+				if(parkedPosition == Vector3.zero && parkedMountPosition == Vector3.zero)
 				{
-					pos1 = transform.position;
-					pos2 = mount.transform.position;
+					parkedPosition = transform.position;
+					parkedMountPosition = mount.transform.position;
 				}
 				mount.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
 				GetComponent<Rigidbody2D>().velocity = Vector2.zero;
@@ -160,10 +160,10 @@ public class MadBomber : Guy
 				oldDirection = direction;
 				if(!dontMove)
 				flyTimer = 0;
-				Transform t = target;
+				Transform previousTarget = target;
 
 				// Arriving at point 4 always leads on to point 5.
-				if(t == flyPoints[4])
+				if(previousTarget == flyPoints[4])
 				{
 					target = flyPoints[5];
 				}
@@ -173,7 +173,7 @@ public class MadBomber : Guy
 					{
 						target = flyPoints[Random.Range(0, flyPoints.Length)];
 					}
-					while(target == t);
+					while(target == previousTarget);
 				}
 						
 			}
@@ -197,9 +197,9 @@ public class MadBomber : Guy
 			mAudioManager.Instance.WeaponAttack(7);
 			yield return new WaitForSeconds(Random.Range(0.2f, 0.3f));
 		}
-		GameObject o1 = PoolManager.Instance.Get(Smoke);
-		o1.transform.position = transform.position + offset;
-		o1.transform.localScale = o1.transform.localScale * 1.75f;
+		GameObject finalSmoke = PoolManager.Instance.Get(Smoke);
+		finalSmoke.transform.position = transform.position + offset;
+		finalSmoke.transform.localScale = finalSmoke.transform.localScale * 1.75f;
 		ExplodeInAllDirections(2.5f, false, false);
 
 		Die();

@@ -36,8 +36,8 @@ public class Mage : Guy
 			if(headTimer <= 0 && finishAttack)
 			{
 				DragonContoller.Instance.UnblockHead(blockedHead);
-				int b = blockedHead;
-				while(b == blockedHead)
+				int previousHead = blockedHead;
+				while(previousHead == blockedHead)
 				{
 					blockedHead = Random.Range(0, 4);
 				}
@@ -150,8 +150,8 @@ public class Mage : Guy
 		}
 
 		// At 50% life, 6*0.5=3 bolts. The thunder array needs at least 4 entries.
-		int max = superAttack ? (int)Mathf.Clamp(6 * (1-lifeFloat/maxLife), 1, 4) : 1;
-		for(int i = 0; i < max; i++)
+		int boltCount = superAttack ? (int)Mathf.Clamp(6 * (1-lifeFloat/maxLife), 1, 4) : 1;
+		for(int i = 0; i < boltCount; i++)
 		{
 			mAudioManager.Instance.DragonShot(3);
 
@@ -178,7 +178,7 @@ public class Mage : Guy
 		}
 
 		// Hides bolts left over from a larger earlier strike.
-		for(int i = max; i < 4; i++)
+		for(int i = boltCount; i < 4; i++)
 		{
 			thunder[i].gameObject.SetActive(false);
 		}

@@ -10,12 +10,12 @@ public class Shaker : MonoBehaviour
 
 	public float radius = 0.1f;
 	public float power = 2;
-	private int curve;
+	private int curveIndex;
 	private float x, y;
 	public AnimationCurve[] curves;
 	private bool mini;
 	private Vector3 localScale;
-	private Vector3 v3;
+	private Vector3 shakeScale;
 
 	void Start()
 	{
@@ -30,9 +30,9 @@ public class Shaker : MonoBehaviour
 		{
 			// A shake lasts power seconds, e.g. Shake(2) gives power 1.3, so 1.3 s.
 			time += Time.deltaTime*(1/power);
-			transform.localPosition = startPos + curves[curve].Evaluate(time)*new Vector3(x,y,0);
-			v3.Set(localScale.x+Mathf.Abs(curves[curve].Evaluate(time)/(19.2f*x*8)),localScale.y+Mathf.Abs(curves[curve].Evaluate(time)/(10.8f*y*8)),1);
-			transform.localScale = v3;
+			transform.localPosition = startPos + curves[curveIndex].Evaluate(time)*new Vector3(x,y,0);
+			shakeScale.Set(localScale.x+Mathf.Abs(curves[curveIndex].Evaluate(time)/(19.2f*x*8)),localScale.y+Mathf.Abs(curves[curveIndex].Evaluate(time)/(10.8f*y*8)),1);
+			transform.localScale = shakeScale;
 		}
 	}
 	
@@ -44,7 +44,7 @@ public class Shaker : MonoBehaviour
 			mini = false;
 			power = pow*0.65f;
 			time = 0;
-			curve = Random.Range(0,curves.Length);
+			curveIndex = Random.Range(0,curves.Length);
 			float amount = Random.Range(0,1f);
 			x = radius*(Random.Range(0,2)==0?-1:1)*power;
 			y = radius*(Random.Range(0,2)==0?-1:1)*power;
@@ -65,7 +65,7 @@ public class Shaker : MonoBehaviour
 			mini = true;
 			power = pow*0.4f;
 			time = 0;
-			curve = Random.Range(0,curves.Length);
+			curveIndex = Random.Range(0,curves.Length);
 			float amount = Random.Range(0,1f);
 			x = radius*(Random.Range(0,2)==0?-1:1)*power;
 			y = radius*(Random.Range(0,2)==0?-1:1)*power;
@@ -82,7 +82,7 @@ public class Shaker : MonoBehaviour
 		this.mini = shaker.mini;
 		this.power = shaker.power;
 		this.time = shaker.time;
-		this.curve = shaker.curve;
+		this.curveIndex = shaker.curveIndex;
 		this.x = shaker.x;
 		this.y = shaker.y;
 	}

@@ -95,7 +95,7 @@ public class Ship : Guy {
       // Refills only while physics is simulated. FallDown turns it off, so a crashing ship gets no
       // new riders.
       if(GetComponent<Rigidbody2D>().simulated)
-        for(int i=0;i<4;i++){
+        for(int i=0;i<RefillTimers.Length;i++){
           if(RefillTimers[i] > 0){
             RefillTimers[i] = Mathf.Clamp(RefillTimers[i] - Time.deltaTime*Logic.gameSpeed, 0, 10.0f);
             // The clamp lets the timer land on exactly 0, so FillShip runs once per countdown.
@@ -105,9 +105,9 @@ public class Ship : Guy {
           }
         }
       // Thaws only strictly between 0 and 1. At 1 the ship is already falling, and at 0 there is
-      // nothing to thaw. At level 50 the factor is 1, giving 0.01 per second at game speed 1. Below
-      // level 34 the factor is negative and the ice creeps up, held under 1 so that a direct hit
-      // (Slow) still fills it and starts the fall.
+      // nothing to thaw. On levels 34 to 50 the factor is 1, giving 0.01 per second at game speed 1;
+      // on levels 17 to 33 it is 0. Below level 17 it is negative and the ice creeps up, held under 1
+      // so that a direct hit (Slow) still fills it and starts the fall.
       if(frozenEffect < 1 && frozenEffect > 0)
         frozenEffect = Mathf.Clamp (frozenEffect - Time.deltaTime*Logic.gameSpeed*0.01f*(1-(50-mGUI.Instance.Level)/17), 0, 0.99f);
 
@@ -122,17 +122,17 @@ public class Ship : Guy {
         FrozenBasket [i].SetActive (balloonLevel == i);
       }
       for(int i=0;i<=balloonLevel;i++){
-        float tmp = 0.33f;
+        float stageProgress = 0.33f;
         if(i == balloonLevel)
-          tmp = frozenEffect - i*0.33f;
+          stageProgress = frozenEffect - i*0.33f;
         // Progress through the top stage, held in 0.33..0.99. At 0.5 on stage 1 this is
         // (0.5-0.33)/0.33, about 0.52. Lower stages use 1 and clamp to 0.99.
-        tmp = Mathf.Clamp(tmp/0.33f, 0.33f, 0.99f);
+        stageProgress = Mathf.Clamp(stageProgress/0.33f, 0.33f, 0.99f);
         
         // FrozenColors needs three entries. The index shifts with balloonLevel, and the upper
         // index is clamped to 2.
-        Logic.c = Color.Lerp(FrozenColors[(i+(2-balloonLevel))],FrozenColors[Mathf.Clamp((i+(2-balloonLevel)+1),0,2)],1.0f-tmp);
-        Logic.c.a*=tmp;
+        Logic.c = Color.Lerp(FrozenColors[(i+(2-balloonLevel))],FrozenColors[Mathf.Clamp((i+(2-balloonLevel)+1),0,2)],1.0f-stageProgress);
+        Logic.c.a*=stageProgress;
         FrozenBalloon [i].GetComponent<SpriteRenderer> ().color = Logic.c;
         FrozenBasket [i].GetComponent<SpriteRenderer> ().color = Logic.c;
 

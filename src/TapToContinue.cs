@@ -16,7 +16,6 @@ public class TapToContinue : MonoBehaviour
 		if (mNotification.Instance.IsShowing())
 		{
 			Color c = GetComponent<TextMesh>().color;
-			c = GetComponent<TextMesh>().color;
 			c.a = 0f;
 			GetComponent<TextMesh>().color = c;
 			GetComponent<Blinker>().timer = 0f;

@@ -118,7 +118,7 @@ public class Thunder : MonoBehaviour {
 		int thundersLeft = Mathf.Min(thundersHitCount-1,DragonContoller.Instance.ThundersCounters);
 
 		ClericAura damagedAura = null;
-		bool justContinue = false;
+		bool targetInAura = false;
 		ClericAura[] auras = FindObjectsOfType<ClericAura>();
 		foreach (ClericAura aura in auras) {
 			// A target inside a cleric aura stops the chain; the aura takes damage only if its
@@ -129,7 +129,7 @@ public class Thunder : MonoBehaviour {
 				{
 					damagedAura = aura;
 				}
-				justContinue = true;
+				targetInAura = true;
 				break;
 			}
 		}
@@ -137,7 +137,7 @@ public class Thunder : MonoBehaviour {
 		List<Guy> guys = new List<Guy>();
 
 		if (DragonContoller.Instance.ThunderMaxTargets > 1) {
-			if(!justContinue)
+			if(!targetInAura)
 			{
 				// Splash radius is 1 around a flying target and 0.2 otherwise.
 				Collider2D[] collidersForAoe = Physics2D.OverlapCircleAll (new Vector2(startingPosition.x,startingPosition.y),guy != null && (guy.flying || TreatGroundAsFlying) ? 1f : 0.2f);
@@ -157,7 +157,7 @@ public class Thunder : MonoBehaviour {
 		Vector3 secondTarget = Vector3.zero;
 
 		Collider2D[] colliders = Physics2D.OverlapCircleAll (new Vector2(startingPosition.x,startingPosition.y), 2.5f*DragonContoller.Instance.thunderRange);
-		if (!justContinue) {
+		if (!targetInAura) {
 			if(guy != null)
 			{
 				guy.Electify(id, false);
@@ -176,13 +176,13 @@ public class Thunder : MonoBehaviour {
 			Collider2D coll = coll2;
 			GameObject t = null;
 			// For these mounts the rider is used as the chain target instead of the mount itself.
-			if(((coll as Collider2D).gameObject.name=="Mantis" || (coll as Collider2D).gameObject.GetComponent<Spider>() || (coll as Collider2D).gameObject.GetComponent<Wasp>()) && (coll as Collider2D).gameObject.GetComponent<Guy>().GetWaspRider() != null)
+			if((coll.gameObject.name=="Mantis" || coll.gameObject.GetComponent<Spider>() || coll.gameObject.GetComponent<Wasp>()) && coll.gameObject.GetComponent<Guy>().GetWaspRider() != null)
 			{
-				t = (coll as Collider2D).gameObject.GetComponent<Guy>().GetWaspRider().gameObject;
+				t = coll.gameObject.GetComponent<Guy>().GetWaspRider().gameObject;
 			}
 			else
 			{
-				t = (coll as Collider2D).gameObject;
+				t = coll.gameObject;
 			}
 			if(t.GetComponent<ClericAura>() != null)
 			{
@@ -191,15 +191,15 @@ public class Thunder : MonoBehaviour {
 			}
 			if(t.GetComponent<Guy>() == null || t.GetComponent<Guy>().id == targetId || (!t.GetComponent<Guy>().flying && !TreatGroundAsFlying) || !t.GetComponent<Guy>().isAlive || !t.gameObject.GetComponent<Guy>().destroyThunders || !t.gameObject.GetComponent<Guy>().IsOnScreen())
 				continue;
-			bool cont = false;
+			bool inDamagedAura = false;
 			foreach (ClericAura aura in auras) {
 				if(aura.GetComponent<PolygonCollider2D>().OverlapPoint(coll.transform.position) && damagedAura == aura)
 				{
-					cont = true;
+					inDamagedAura = true;
 					break;
 				}
 			}
-			if(cont)
+			if(inDamagedAura)
 				continue;
 			if(firstId == -1)
 			{

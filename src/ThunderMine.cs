@@ -91,9 +91,9 @@ public class ThunderMine : MonoBehaviour {
 			// origin would be read as unpicked.
 			if(aimPoint == Vector3.zero)
 			{
-				if(((collision as Collider2D).gameObject.name=="Mantis" || (collision as Collider2D).gameObject.GetComponent<Spider>() || (collision as Collider2D).gameObject.GetComponent<Wasp>()) && (collision as Collider2D).gameObject.GetComponent<Guy>().GetWaspRider() != null)
+				if((collision.gameObject.name=="Mantis" || collision.gameObject.GetComponent<Spider>() || collision.gameObject.GetComponent<Wasp>()) && collision.gameObject.GetComponent<Guy>().GetWaspRider() != null)
 				{
-					id = (collision as Collider2D).gameObject.GetComponent<Guy>().GetWaspRider().id;
+					id = collision.gameObject.GetComponent<Guy>().GetWaspRider().id;
 				}
 				else
 				{
@@ -115,9 +115,9 @@ public class ThunderMine : MonoBehaviour {
 			}
 			piriority = collision.gameObject.GetComponent<Guy>().thunderPiriorty;
 			aimPoint = newTarget;
-			if(((collision as Collider2D).gameObject.name=="Mantis" || (collision as Collider2D).gameObject.GetComponent<Spider>() || (collision as Collider2D).gameObject.GetComponent<Wasp>()) && (collision as Collider2D).gameObject.GetComponent<Guy>().GetWaspRider() != null)
+			if((collision.gameObject.name=="Mantis" || collision.gameObject.GetComponent<Spider>() || collision.gameObject.GetComponent<Wasp>()) && collision.gameObject.GetComponent<Guy>().GetWaspRider() != null)
 			{
-				id = (collision as Collider2D).gameObject.GetComponent<Guy>().GetWaspRider().id;
+				id = collision.gameObject.GetComponent<Guy>().GetWaspRider().id;
 			}
 			else
 			{

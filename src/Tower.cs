@@ -34,11 +34,11 @@ public class Tower : Guy {
         }
         if (isAlive)
         {
-            foreach(var c in wheels)
+            foreach(var wheel in wheels)
             {
                 // Wheels turn 180 degrees per second per unit of horizontal velocity, clockwise
                 // when moving right.
-                c.transform.Rotate(new Vector3(0f, 0f, -180f) *  Time.deltaTime * this.GetComponent<Rigidbody2D>().velocity.x);
+                wheel.transform.Rotate(new Vector3(0f, 0f, -180f) *  Time.deltaTime * this.GetComponent<Rigidbody2D>().velocity.x);
             }
         }
         // The rolling loop plays only while alive and not attacking.
@@ -94,11 +94,11 @@ public class Tower : Guy {
         this.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         this.animator.enabled = false;
         filled = false;
-        foreach (var a in addRigidBodies)
+        foreach (var part in addRigidBodies)
         {
             // Bodies added by Crush are removed so reused towers start rigid; Destroy takes effect
             // at end of frame.
-            Destroy(a.GetComponent<Rigidbody2D>());
+            Destroy(part.GetComponent<Rigidbody2D>());
         }
         base.Reinit(obj);
     }
@@ -111,23 +111,23 @@ public class Tower : Guy {
         {
             // Middle riders are freed to walk without gravity, aiming 1.25 units left of where
             // they stand.
-            foreach (KeyValuePair<int, Guy> o in riders["Middle"])
+            foreach (KeyValuePair<int, Guy> rider in riders["Middle"])
             {
-                Destroy(o.Value.joint);
-                o.Value.UnmountTower();
-                o.Value.heightSpeed = 1f;
-                o.Value.originalHeight = (o.Value.transform.position.y);
-                o.Value.joint = null;
-                o.Value.dontMove = false;
-                o.Value.GetComponent<Rigidbody2D>().gravityScale = 0;
-                o.Value.xTargetPosition = o.Value.transform.position.x - 1.25f;
+                Destroy(rider.Value.joint);
+                rider.Value.UnmountTower();
+                rider.Value.heightSpeed = 1f;
+                rider.Value.originalHeight = (rider.Value.transform.position.y);
+                rider.Value.joint = null;
+                rider.Value.dontMove = false;
+                rider.Value.GetComponent<Rigidbody2D>().gravityScale = 0;
+                rider.Value.xTargetPosition = rider.Value.transform.position.x - 1.25f;
             }
         }
         if(riders.ContainsKey("Bottom"))
         {
-            foreach (KeyValuePair<int, Guy> p in riders["Bottom"])
+            foreach (KeyValuePair<int, Guy> rider in riders["Bottom"])
             {
-                p.Value.Detach();
+                rider.Value.Detach();
             }
             // Only the Bottom slot is cleared; Middle entries stay in riders.
             riders.Remove("Bottom");
@@ -143,20 +143,20 @@ public class Tower : Guy {
             TreatAsKill = false;
             isAlive = false;
             animator.enabled = false;
-            foreach(var a in addRigidBodies)
+            foreach(var part in addRigidBodies)
             {
-                a.AddComponent<Rigidbody2D>();
+                part.AddComponent<Rigidbody2D>();
             }
             // Each item takes 0.1 s: smoke and sound, a 0.05 s wait, a drop at ±45°, and another
             // 0.05 s wait.
             for (int i = 0; i < itemsToDropDown.Length; i++)
             {
-                GameObject g = itemsToDropDown[i];
-                GameObject s = PoolManager.Instance.Get(Smoke);
-                s.transform.position = g.transform.position;
+                GameObject item = itemsToDropDown[i];
+                GameObject smoke = PoolManager.Instance.Get(Smoke);
+                smoke.transform.position = item.transform.position;
                 mAudioManager.Instance.WeaponAttack(7);
                 yield return new WaitForSeconds(0.05f);
-                DropDown(g.transform, UnityEngine.Random.Range(-45f, 45f));
+                DropDown(item.transform, UnityEngine.Random.Range(-45f, 45f));
                 yield return new WaitForSeconds(0.05f);
             }
             UseDieCoroutine = false;

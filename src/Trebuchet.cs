@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Trebuchet : Guy {
     public float miniWarmth;
-    private float resetWarmth;
+    private float timeSinceWarm;
     private bool rolling;
     public Vector3 specialPos;
 	// Use this for initialization
@@ -37,8 +37,8 @@ public class Trebuchet : Guy {
             }
         }
         base.Update();
-        resetWarmth += Time.deltaTime;
-        if(resetWarmth >= 0.25f)
+        timeSinceWarm += Time.deltaTime;
+        if(timeSinceWarm >= 0.25f)
         {
             miniWarmth = 0f;
         }
@@ -133,9 +133,9 @@ public class Trebuchet : Guy {
         // A zero pos means a point 0.65 units from centre toward specialPos.
         if(pos == Vector2.zero)
         {
-            var v2 = Logic.V2(specialPos - transform.position);
-            v2 = v2.normalized * 0.65f;
-            Logic.v3.Set(v2.x, v2.y, 0);
+            var offset = Logic.V2(specialPos - transform.position);
+            offset = offset.normalized * 0.65f;
+            Logic.v3.Set(offset.x, offset.y, 0);
             pos = transform.position + Logic.v3;
         }
         // The first warm spawns a flame at once and primes miniWarmth at 0.1.
@@ -146,8 +146,8 @@ public class Trebuchet : Guy {
             GenerateFlameWithSmallExplosion(pos + Logic.v2);
             miniWarmth = 0.1f;
         }
-        miniWarmth += time * (1f);
-        resetWarmth = 0f;
+        miniWarmth += time;
+        timeSinceWarm = 0f;
         // A further 0.9 s of warm time, or no Fade children, spawns another flame. Example:
         // self-warming at 60 fps adds about 0.033 per frame, roughly 27 frames.
         if(miniWarmth >= 1f || (this.GetComponentsInChildren<Fade>().Length == 0))

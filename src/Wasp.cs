@@ -49,13 +49,13 @@ public class Wasp : Guy
     public void LateUpdate()
     {
         isPlaying = false;
-        foreach(var a in riders)
+        foreach(var slotRiders in riders)
         {
-            foreach(var b in a.Value)
+            foreach(var rider in slotRiders.Value)
             {
                 // Riders are pinned to the wasp's position minus their joint anchor after all
                 // movement.
-                b.Value.transform.position = Logic.V2(this.transform.position) - b.Value.joint.anchor ;
+                rider.Value.transform.position = Logic.V2(this.transform.position) - rider.Value.joint.anchor ;
             }
         }
         base.LateUpdate();
@@ -123,9 +123,8 @@ public class Wasp : Guy
         timer = 10f;
         waitWithAttack = true;
         dontMove = true;
-        // Local speed shadows the field; it starts at 5 and grows 20 per second, capping at 10
-        // after 0.25 s.
-        float speed = 5f;
+        // The dive speed starts at 5 and grows 20 per second, capping at 10 after 0.25 s.
+        float diveSpeed = 5f;
         Vector3 startingPosition = transform.position;
         // Heads 0–3; the upper bound is excluded.
         int head = Random.Range(0, 4);
@@ -142,7 +141,7 @@ public class Wasp : Guy
                 Logic.v2.Set(direction.x, direction.y);
             else
                 Logic.v2.Set(-0.5f, 0.5f);
-            GetComponent<Rigidbody2D>().velocity = Logic.v2 * speed;
+            GetComponent<Rigidbody2D>().velocity = Logic.v2 * diveSpeed;
             // Damage is dealt once, on first coming within 4 units of the raised target.
             if ((target - transform.position).magnitude < 4f && attackStarted == false)
             {
@@ -152,7 +151,7 @@ public class Wasp : Guy
                 SlowDown();
                 mAudioManager.Instance.PlayVar(2);
             }
-            speed = Mathf.Clamp(speed + Time.deltaTime * 20f, 0f, 10f);
+            diveSpeed = Mathf.Clamp(diveSpeed + Time.deltaTime * 20f, 0f, 10f);
             yield return null;
 
         }
@@ -192,7 +191,7 @@ public class Wasp : Guy
         StopCoroutine("AttackRoutine");
         GetComponent<Rigidbody2D>().velocity = GetComponent<Rigidbody2D>().velocity * 0.5f;
         float dropDownDelay = 0.05f;
-        bool black = true;
+        bool yellow = true;
         GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         GetComponent<Rigidbody2D>().gravityScale = 0f;
         // 10 flashes at 0.05 s (0.5 s total), alternating yellow and light blue while the parts
@@ -201,8 +200,8 @@ public class Wasp : Guy
         {
             
             C(0.3f, 0.6f, 0.8f, 1f);
-            Colorize(black ? Color.yellow : Logic.c);
-            black = !black;
+            Colorize(yellow ? Color.yellow : Logic.c);
+            yellow = !yellow;
             float minFactor = 1f;
             float maxFactor = 5f;
             Logic.v3.Set(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f), 0f);
