@@ -300,12 +300,10 @@ public class mGUI : Logic {
     {
         // The null check keeps the static content handlers from being added twice (TapjoyLoaded
         // calls this again); OnDestroy clears it, so the next mGUI instance adds its own.
-        bool initOfferWall = false;
         if (offerWall == null)
         {
             
             offerWall = TJPlacement.CreatePlacement("Offerwall");
-            initOfferWall = true;
             TJPlacement.OnContentDismiss += TJPlacement_OnContentDismiss;
             TJPlacement.OnContentShow += TJPlacement_OnContentShow;
             offerWall.RequestContent();
@@ -497,7 +495,7 @@ public class mGUI : Logic {
         "Are you ready to fight? They are!"
     };
     private bool isSet=false;
-    private Collider2D colliderTmp;
+    private Collider2D tappedCollider;
     private static void HandleNotification(string message, Dictionary<string, object> additionalData, bool isActive)
     {
     }
@@ -584,7 +582,7 @@ public class mGUI : Logic {
                 lastClicked = "BackButton";
                 ProcesmGUIUp(MainPanel.Instance.buttons[0].transform);
             }
-            else if (!gameStarted && page == 0 && !BlackBackground.Instance.Fade && !RateUsPanel.Instance.IsShowing() && !SocialRewardPanel.Instance.IsShowing())
+            else if (!gameStarted && page == (int)PAGE.Main && !BlackBackground.Instance.Fade && !RateUsPanel.Instance.IsShowing() && !SocialRewardPanel.Instance.IsShowing())
             {
                 Exit();
             }
@@ -595,18 +593,18 @@ public class mGUI : Logic {
             // object received the press (see lastClicked).
             if (Input.GetMouseButtonDown(0))
             {
-                colliderTmp = Physics2D.OverlapPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition));
-                if (colliderTmp != null)
+                tappedCollider = Physics2D.OverlapPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition));
+                if (tappedCollider != null)
                 {
-                    ProcesmGUI(colliderTmp.transform);
+                    ProcesmGUI(tappedCollider.transform);
                 }
             }
             if (Input.GetMouseButtonUp(0))
             {
-                colliderTmp = Physics2D.OverlapPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition));
-                if (colliderTmp != null)
+                tappedCollider = Physics2D.OverlapPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition));
+                if (tappedCollider != null)
                 {
-                    ProcesmGUIUp(colliderTmp.transform);
+                    ProcesmGUIUp(tappedCollider.transform);
                 }
             }
         }
@@ -691,22 +689,22 @@ public class mGUI : Logic {
 				if(sprite.GetComponent<Finger>() != null && showTutorial)
 					continue;
 					
-				c = sprite.color;
+				tutorialColor = sprite.color;
 				// Sprites named "Back" top out at 40% opacity so the game stays visible under the
 				// dimmed overlay.
-				c.a = Mathf.Clamp(tutoAlpha, 0f, sprite.name == "Back" ? 0.4f : 1f);
-				sprite.color = c;
+				tutorialColor.a = Mathf.Clamp(tutoAlpha, 0f, sprite.name == "Back" ? 0.4f : 1f);
+				sprite.color = tutorialColor;
 			}
             if (textsCache == null && this.TutorialScreen.transform.FindChild("TutorialScreen" + Level).gameObject.activeSelf)
             {
                 textsCache = this.TutorialScreen.transform.FindChild("TutorialScreen" + Level).GetComponentsInChildren<TextMesh>();
             }
 			if(textsCache != null)
-			foreach(var sprite in textsCache)
+			foreach(var text in textsCache)
 			{
-				c = sprite.color;
-				c.a = Mathf.Clamp(tutoAlpha, 0f, 1f);
-				sprite.color = c;
+				tutorialColor = text.color;
+				tutorialColor.a = Mathf.Clamp(tutoAlpha, 0f, 1f);
+				text.color = tutorialColor;
 			}
 			
 			var finger = this.TutorialScreen.transform.FindChild("TutorialScreen" + Level).GetComponentInChildren<Finger>();
@@ -736,19 +734,19 @@ public class mGUI : Logic {
 				if(sprite.GetComponent<Finger>() != null)
 					continue;
 					
-				c = sprite.color;
-			    c.a = tutorialTimer;
-				c.a = Mathf.Clamp(c.a, 0f, sprite.name == "Back" ?0.4f : 1f);
-				sprite.color = c;
+				tutorialColor = sprite.color;
+			    tutorialColor.a = tutorialTimer;
+				tutorialColor.a = Mathf.Clamp(tutorialColor.a, 0f, sprite.name == "Back" ?0.4f : 1f);
+				sprite.color = tutorialColor;
 			}
 			
-			var sprites1 = this.TutorialScreen.transform.FindChild("TutorialScreen" + SpecialTutorial).GetComponentsInChildren<TextMesh>();
-			foreach(var sprite in sprites1)
+			var texts = this.TutorialScreen.transform.FindChild("TutorialScreen" + SpecialTutorial).GetComponentsInChildren<TextMesh>();
+			foreach(var text in texts)
 			{
-                c = sprite.color;
-                c.a = tutorialTimer;
-				c.a = Mathf.Clamp(c.a, 0f, 1f);
-				sprite.color = c;
+                tutorialColor = text.color;
+                tutorialColor.a = tutorialTimer;
+				tutorialColor.a = Mathf.Clamp(tutorialColor.a, 0f, 1f);
+				text.color = tutorialColor;
 			}
 			
 			var fingers = this.TutorialScreen.transform.FindChild("TutorialScreen" + SpecialTutorial).GetComponentsInChildren<Finger>();
@@ -772,7 +770,7 @@ public class mGUI : Logic {
     /// Starts true so the first frame that wants no banner removes any banner left over.
     /// </summary>
     private bool bannerShown = true;
-    private bool showedAll;
+    private bool infoTutorialShown;
     public string tutorialInProgress = string.Empty;
     private float tutorialTimer;
 
@@ -814,10 +812,10 @@ public class mGUI : Logic {
                 showFinger = true;
             }
         }
-        // One-off in-game info overlay on the first level, guarded by showedAll for this session.
-        if (SpecialTutorial == string.Empty && prevTuto != "Info" && Instance.Level == 0 && Logic.gameStarted && !showedAll)
+        // One-off in-game info overlay on the first level, guarded by infoTutorialShown for this session.
+        if (SpecialTutorial == string.Empty && prevTuto != "Info" && Instance.Level == 0 && Logic.gameStarted && !infoTutorialShown)
         {
-            showedAll = true;
+            infoTutorialShown = true;
             mAudioManager.Instance.PlayGui(8);
             SpecialTutorial = "Info";
             TutorialButton = string.Empty;
@@ -842,7 +840,7 @@ public class mGUI : Logic {
 
         if (tutorialInProgress == string.Empty || tutorialInProgress == "Mission")
         {
-            if (SpecialTutorial == string.Empty && prevTuto != "Mission2" && page == 0 && AchievementsPage.Instance.ShouldBlink() && !AchievementsPage.Instance.HasClaimed())
+            if (SpecialTutorial == string.Empty && prevTuto != "Mission2" && page == (int)PAGE.Main && AchievementsPage.Instance.ShouldBlink() && !AchievementsPage.Instance.HasClaimed())
             {
                 tutorialInProgress = "Mission";
                 mAudioManager.Instance.PlayGui(8);
@@ -854,7 +852,7 @@ public class mGUI : Logic {
         }
         if (tutorialInProgress == string.Empty || tutorialInProgress == "Mission")
         {
-            if (SpecialTutorial == string.Empty && prevTuto != "Mission3" && page == 4 && AchievementsPage.Instance.ShouldBlink() && !MainPanel.Instance.panels[1].IsShowing() && !AchievementsPage.Instance.HasClaimed())
+            if (SpecialTutorial == string.Empty && prevTuto != "Mission3" && page == (int)PAGE.Achievements && AchievementsPage.Instance.ShouldBlink() && !MainPanel.Instance.panels[1].IsShowing() && !AchievementsPage.Instance.HasClaimed())
             {
                 tutorialInProgress = "Mission";
                 SpecialTutorial = "Mission3";
@@ -866,7 +864,7 @@ public class mGUI : Logic {
 
         if (tutorialInProgress == string.Empty || tutorialInProgress == "Mission")
         {
-            if (SpecialTutorial == string.Empty && prevTuto != "Mission4" && page == 4 && AchievementsPage.Instance.ShouldBlink() && MainPanel.Instance.panels[1].IsShowing() && MainPanel.Instance.buttons[1].name == "ClaimSouls" && !AchievementsPage.Instance.HasClaimed())
+            if (SpecialTutorial == string.Empty && prevTuto != "Mission4" && page == (int)PAGE.Achievements && AchievementsPage.Instance.ShouldBlink() && MainPanel.Instance.panels[1].IsShowing() && MainPanel.Instance.buttons[1].name == "ClaimSouls" && !AchievementsPage.Instance.HasClaimed())
             {
                 tutorialInProgress = "Mission";
                 SpecialTutorial = "Mission4";
@@ -1191,8 +1189,8 @@ public class mGUI : Logic {
         {
             clickWait = true;
             command.GetComponent<Clickable>().Hold();
-            // Pages other than 2 wait out the button's press time before acting.
-            if(page != 2)
+            // Pages other than the shop wait out the button's press time before acting.
+            if(page != (int)PAGE.Shop)
                 yield return StartCoroutine(Timer.Instance.WaitForSeconds(command.GetComponent<Clickable>().time));
             clickWait = false;
         }
@@ -1866,12 +1864,11 @@ public class mGUI : Logic {
     private SpriteRenderer[] spritesCache;
     private TextMesh[] textsCache;
     private float tutoAlpha;
-    private Color c;
+    private Color tutorialColor;
 
 	public static Vector2 V2(Vector3 vec)
 	{
-		Vector2 temp = new Vector2(vec.x, vec.y);
-		return temp;
+		return new Vector2(vec.x, vec.y);
 	}
 	
 	/// <summary>
@@ -2027,24 +2024,23 @@ public class mGUI : Logic {
 		}
         string[] strings = result.Split(new[] { sep }, StringSplitOptions.None);
 
-        int splitter = 0;
-		string cv = strings[splitter++];
+		string saveVersion = strings[0];
 
         // The first field is the format version. 1.3 adds HardcoreLevel and passes currencies
         // through the properties. Untagged saves with 27 fields or fewer are read as 1.0.
-        if (cv == "1.3")
+        if (saveVersion == "1.3")
         {
             LoadSettingsString13(strings);
         }
-        else if (cv == "1.2")
+        else if (saveVersion == "1.2")
         {
             LoadSettingsString12(strings);
         }
-        else if (cv == "1.1" && strings.Length > 27)
+        else if (saveVersion == "1.1" && strings.Length > 27)
         {
             LoadSettingsString11(strings);
         }
-        else if (cv == "1.0" || strings.Length <= 27)
+        else if (saveVersion == "1.0" || strings.Length <= 27)
         {
             LoadSettingsString10(strings);
         }
@@ -2059,7 +2055,8 @@ public class mGUI : Logic {
     public void LoadSettingsString13(string[] strings)
     {
         int splitter = 0;
-        string s = strings[splitter++];
+        // Skips the version field.
+        splitter++;
         // Set through the properties, so the counters update. Gems does not save yet because
         // loaded is still false.
         Souls = int.Parse(strings[splitter++]);
@@ -2106,24 +2103,24 @@ public class mGUI : Logic {
         challengesShown = (int.Parse(strings[splitter++]) == 1);
 
         TutorialUnits = new List<string>();
-        string[] temp = strings[splitter++].Split(new[] { '*' });
-        foreach (string str in temp)
+        string[] parts = strings[splitter++].Split(new[] { '*' });
+        foreach (string str in parts)
         {
             TutorialUnits.Add(str);
         }
-        temp = strings[splitter++].Split(new[] { '*' });
+        parts = strings[splitter++].Split(new[] { '*' });
         // At most 5 records are read; empty entries keep their current value.
-        for (int i = 0; i < Mathf.Min(5, temp.Length); i++)
+        for (int i = 0; i < Mathf.Min(RecordSurvivalTimes.Length, parts.Length); i++)
         {
-            if (temp[i].Length > 0)
-                RecordSurvivalTimes[i] = float.Parse(temp[i]);
+            if (parts[i].Length > 0)
+                RecordSurvivalTimes[i] = float.Parse(parts[i]);
         }
-        temp = strings[splitter++].Split(new[] { '*' });
+        parts = strings[splitter++].Split(new[] { '*' });
         // Exactly 7 stat percents are expected. The save writes a trailing '*', which leaves an
         // eighth empty entry that is not read.
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < StatsPanel.Instance.percents.Length; i++)
         {
-            StatsPanel.Instance.SetPercent(i, int.Parse(temp[i]));
+            StatsPanel.Instance.SetPercent(i, int.Parse(parts[i]));
         }
         LevelTries = int.Parse(strings[splitter++]);
         PromotionPanel.Instance.SetPromotionInfo(strings[splitter++]);
@@ -2142,7 +2139,8 @@ public class mGUI : Logic {
     public void LoadSettingsString12(string[] strings)
     {
         int splitter = 0;
-        string s = strings[splitter++];
+        // Skips the version field.
+        splitter++;
         souls = int.Parse(strings[splitter++]);
         gems = int.Parse(strings[splitter++]);
         saveId = int.Parse(strings[splitter++]);
@@ -2181,21 +2179,21 @@ public class mGUI : Logic {
         challengesShown = (int.Parse(strings[splitter++]) == 1);
 
         TutorialUnits = new List<string>();
-        string[] temp = strings[splitter++].Split(new[] { '*' });
-        foreach (string str in temp)
+        string[] parts = strings[splitter++].Split(new[] { '*' });
+        foreach (string str in parts)
         {
             TutorialUnits.Add(str);
         }
-        temp = strings[splitter++].Split(new[] { '*' });
-        for (int i = 0; i < Mathf.Min(5, temp.Length); i++)
+        parts = strings[splitter++].Split(new[] { '*' });
+        for (int i = 0; i < Mathf.Min(RecordSurvivalTimes.Length, parts.Length); i++)
         {
-            if (temp[i].Length > 0)
-                RecordSurvivalTimes[i] = float.Parse(temp[i]);
+            if (parts[i].Length > 0)
+                RecordSurvivalTimes[i] = float.Parse(parts[i]);
         }
-        temp = strings[splitter++].Split(new[] { '*' });
-        for (int i = 0; i < 7; i++)
+        parts = strings[splitter++].Split(new[] { '*' });
+        for (int i = 0; i < StatsPanel.Instance.percents.Length; i++)
         {
-            StatsPanel.Instance.SetPercent(i, int.Parse(temp[i]));
+            StatsPanel.Instance.SetPercent(i, int.Parse(parts[i]));
         }
         LevelTries = int.Parse(strings[splitter++]);
         PromotionPanel.Instance.SetPromotionInfo(strings[splitter++]);
@@ -2211,7 +2209,8 @@ public class mGUI : Logic {
     public void LoadSettingsString11(string[] strings)
 	{
 		int splitter = 0;
-		string s = strings[splitter++];
+		// Skips the version field.
+		splitter++;
 		souls = int.Parse(strings[splitter++]);
 		gems = int.Parse(strings[splitter++]);
 		UpgradesPage.Instance.LoadUpgrades(strings[splitter++]);
@@ -2248,21 +2247,21 @@ public class mGUI : Logic {
 		challengesShown = (int.Parse(strings[splitter++]) == 1);
 
 		TutorialUnits = new List<string>();
-		string[] temp = strings[splitter++].Split(new[] { '*' });
-		foreach (string str in temp)
+		string[] parts = strings[splitter++].Split(new[] { '*' });
+		foreach (string str in parts)
 		{
 			TutorialUnits.Add(str);
 		}
-		temp = strings[splitter++].Split(new[] { '*' });
-        for (int i = 0; i < Mathf.Min(5,temp.Length); i++)
+		parts = strings[splitter++].Split(new[] { '*' });
+        for (int i = 0; i < Mathf.Min(RecordSurvivalTimes.Length,parts.Length); i++)
 		{
-            if (temp[i].Length > 0)
-			    RecordSurvivalTimes[i] = float.Parse(temp[i]);
+            if (parts[i].Length > 0)
+			    RecordSurvivalTimes[i] = float.Parse(parts[i]);
 		}
-		temp = strings[splitter++].Split(new[] { '*' });
-		for (int i = 0; i < 7; i++)
+		parts = strings[splitter++].Split(new[] { '*' });
+		for (int i = 0; i < StatsPanel.Instance.percents.Length; i++)
 		{
-			StatsPanel.Instance.SetPercent(i, int.Parse(temp[i]));
+			StatsPanel.Instance.SetPercent(i, int.Parse(parts[i]));
 		}
         LevelTries = int.Parse(strings[splitter++]);
         PromotionPanel.Instance.SetPromotionInfo(strings[splitter++]);
@@ -2281,7 +2280,8 @@ public class mGUI : Logic {
 	{
 		converter = true;
 		int splitter = 0;
-		string s = strings[splitter++];
+		// Skips the version field.
+		splitter++;
 		souls = int.Parse(strings[splitter++]);
 		gems = int.Parse(strings[splitter++]);
 		UpgradesPage.Instance.LoadUpgrades(strings[splitter++]);
@@ -2317,20 +2317,20 @@ public class mGUI : Logic {
 		challengesShown = (int.Parse(strings[splitter++]) == 1);
 
 		TutorialUnits = new List<string>();
-		string[] temp = strings[splitter++].Split(new[] { '*' });
-		foreach (string str in temp)
+		string[] parts = strings[splitter++].Split(new[] { '*' });
+		foreach (string str in parts)
 		{
 			TutorialUnits.Add(str);
 		}
-		temp = strings[splitter++].Split(new[] { '*' });
+		parts = strings[splitter++].Split(new[] { '*' });
         for (int i = 0; i < 3; i++)
         {
-            RecordSurvivalTimes[i] = float.Parse(temp[i]);
+            RecordSurvivalTimes[i] = float.Parse(parts[i]);
         }
-        temp = strings[splitter++].Split(new[] { '*' });
-		for (int i = 0; i < 7; i++)
+        parts = strings[splitter++].Split(new[] { '*' });
+		for (int i = 0; i < StatsPanel.Instance.percents.Length; i++)
 		{
-			StatsPanel.Instance.SetPercent(i, int.Parse(temp[i]));
+			StatsPanel.Instance.SetPercent(i, int.Parse(parts[i]));
 		}
         if(splitter < strings.Length - 1)
 			LevelTries = int.Parse(strings[splitter++]);
@@ -2435,12 +2435,12 @@ public class mGUI : Logic {
             data.Append(((i == 0) ? "" : "*") + TutorialUnits[i]);
         }
         data.Append(sep);
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < RecordSurvivalTimes.Length; i++)
         {
             data.Append(((i == 0) ? "" : "*") + RecordSurvivalTimes[i].ToString());
         }
         data.Append(sep);
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < StatsPanel.Instance.percents.Length; i++)
         {
             // Each percent is followed by '*', including the last.
             data.Append(StatsPanel.Instance.percents[i].ToString() + "*");
@@ -2450,10 +2450,10 @@ public class mGUI : Logic {
         data.Append(sep);
         data.Append(PromotionPanel.Instance.GetPromotionInfo());
         data.Append(sep);
-        string str = RijndaelHelper.Instance.Encrypt(data.ToString());
-        PlayerPrefs.SetString("data", str);
+        string encrypted = RijndaelHelper.Instance.Encrypt(data.ToString());
+        PlayerPrefs.SetString("data", encrypted);
         PlayerPrefs.Save();
-        GamePreloader.Instance.SaveState(str);
+        GamePreloader.Instance.SaveState(encrypted);
     }
 
     /// <summary>
@@ -2775,11 +2775,11 @@ public class mGUI : Logic {
         StartCoroutine(ShowPanelLate(true, win, reward + (int)(MultikillPanel.Instance.highestKillCount >= 5 ? MultikillPanel.Instance.highestKillCount * 10 * UpgradesPage.Instance.upgrades[4, 1].GetCurrentValue() : 0), score, 0));
     }
 	
-	IEnumerator ShowPanelLate(bool show, bool win, int rew, string sco, int rec)
+	IEnumerator ShowPanelLate(bool show, bool win, int reward, string score, int record)
 	{
 		// The end screen opens one second later, after the round has settled.
 		yield return new WaitForSeconds(1.0f);
-        EndScreenPanel.Instance.ShowWin(show, win, rew, sco, rec);
+        EndScreenPanel.Instance.ShowWin(show, win, reward, score, record);
     }
 
     public void ProcessChallengeTimes()
@@ -2799,16 +2799,16 @@ public class mGUI : Logic {
 	public string GetFullTime(float time, bool rich = true)
 	{
         
-        string result, mins, secs, msecs;
+        string mins, secs, hundredths;
 		mins = ((int)time / 60).ToString();
 		while (mins.Length < 2)
 			mins = mins.Insert(0, "0");
 		// Alpha as hex, 0 to about 0x9E, padded to two digits.
-		string color2 = ((int)(Mathf.Lerp(0, 0.62f, Timer.Instance.lTime) * 256)).ToString("X");
-		if (color2.Length < 2)
-			color2 = color2.Insert(0, "0");
+		string colonAlpha = ((int)(Mathf.Lerp(0, 0.62f, Timer.Instance.lTime) * 256)).ToString("X");
+		if (colonAlpha.Length < 2)
+			colonAlpha = colonAlpha.Insert(0, "0");
 		if(rich)
-			mins += "<color=#FFFFFF" + color2 + ">:</color>";
+			mins += "<color=#FFFFFF" + colonAlpha + ">:</color>";
 		else
 			mins += ":";
 		secs = ((int)time - ((int)time / 60) * 60).ToString();
@@ -2816,19 +2816,18 @@ public class mGUI : Logic {
 			secs = secs.Insert(0, "0");
 		mins += secs;
 		if(rich)
-			mins += "<color=#FFFFFF" + color2 + ">:</color>";
+			mins += "<color=#FFFFFF" + colonAlpha + ">:</color>";
 		else
 			mins += ":";
 		// Hundredths come from the text of the fraction with the leading "0." or "0," removed,
 		// padded right and cut to two digits.
-		msecs = (time - (int)time).ToString().Replace("0.", string.Empty).Replace("0,", string.Empty);
-		while (msecs.Length < 2)
-			msecs = msecs.Insert(msecs.Length, "0");
-		msecs = msecs.Substring(0, 2);
-		mins += msecs;
+		hundredths = (time - (int)time).ToString().Replace("0.", string.Empty).Replace("0,", string.Empty);
+		while (hundredths.Length < 2)
+			hundredths = hundredths.Insert(hundredths.Length, "0");
+		hundredths = hundredths.Substring(0, 2);
+		mins += hundredths;
 
-        result = mins;
-        return result;
+        return mins;
     }
 
     /// <summary>
@@ -2839,10 +2838,10 @@ public class mGUI : Logic {
     {
         string result = ((int)time / 3600).ToString();
         time -= (int)time / 3600 * 3600;
-        string color2 = ((int)(Mathf.Lerp(0, 0.62f, Timer.Instance.lTime) * 256)).ToString("X");
-        if (color2.Length < 2)
-            color2 = color2.Insert(0, "0");
-        result += "<color=#FFFFFF" + color2 + ">:</color>";
+        string colonAlpha = ((int)(Mathf.Lerp(0, 0.62f, Timer.Instance.lTime) * 256)).ToString("X");
+        if (colonAlpha.Length < 2)
+            colonAlpha = colonAlpha.Insert(0, "0");
+        result += "<color=#FFFFFF" + colonAlpha + ">:</color>";
         result += ((int)time / 60 > 9) ? "" : "0";
         result += ((int)time / 60);
         return result;
@@ -2854,10 +2853,10 @@ public class mGUI : Logic {
     {
         string result = ((int)time / 60).ToString();
         time -= (int)time / 60 * 60;
-        string color2 = ((int)(Mathf.Lerp(0, 0.62f, Timer.Instance.lTime) * 256)).ToString("X");
-        if (color2.Length < 2)
-            color2 = color2.Insert(0, "0");
-        result += "<color=#FFFFFF" + color2 + ">:</color>";
+        string colonAlpha = ((int)(Mathf.Lerp(0, 0.62f, Timer.Instance.lTime) * 256)).ToString("X");
+        if (colonAlpha.Length < 2)
+            colonAlpha = colonAlpha.Insert(0, "0");
+        result += "<color=#FFFFFF" + colonAlpha + ">:</color>";
         result += ((int)time > 9) ? "" : "0";
         result += ((int)time);
         return result;
