@@ -82,7 +82,7 @@ public class DragonContoller : Logic
 		Instance = this;
 	}
 
-	float Upgrade(int tab, int index)
+	float UpgradeValue(int tab, int index)
 	{
 		return UpgradesPage.Instance.upgrades[tab, index].GetCurrentValue();
 	}
@@ -90,27 +90,27 @@ public class DragonContoller : Logic
 	public override void OnGameStart()
 	{
 		base.OnGameStart();
-		fireballNapalm = (int)Upgrade(0, 0);
-		fireballFlames = Upgrade(0, 1);
-		flameRadius = Upgrade(0, 2);
-		fireballExplodindNapalm = Upgrade(0, 3) >= 1;
-		iceShardCount = (int)Upgrade(1, 0);
-		iceRadius = Upgrade(1, 1);
-		iceMaxTargets = Upgrade(1, 2);
+		fireballNapalm = (int)UpgradeValue(0, 0);
+		fireballFlames = UpgradeValue(0, 1);
+		flameRadius = UpgradeValue(0, 2);
+		fireballExplodindNapalm = UpgradeValue(0, 3) >= 1;
+		iceShardCount = (int)UpgradeValue(1, 0);
+		iceRadius = UpgradeValue(1, 1);
+		iceMaxTargets = UpgradeValue(1, 2);
 		iceRicochet = UpgradesPage.Instance.upgrades[1, 3].CurrentLevel >= 1;
 		autoCrush = UpgradesPage.Instance.upgrades[1, 3].CurrentLevel >= 2;
-		ThunderCount = (int)Upgrade(2, 0);
+		ThunderCount = (int)UpgradeValue(2, 0);
 		ThundersCounters = ThunderCount;
-		thunderRange = Upgrade(2, 1);
-		ThunderMaxTargets = (int)Upgrade(2, 2);
+		thunderRange = UpgradeValue(2, 1);
+		ThunderMaxTargets = (int)UpgradeValue(2, 2);
 		ThunderFork = UpgradesPage.Instance.upgrades[2, 3].CurrentLevel >= 1;
 		TreatGroundAsFlying = UpgradesPage.Instance.upgrades[2, 3].CurrentLevel >= 2;
-		maxLife = Upgrade(3, 0);
-		maxMana = Upgrade(3, 1);
-		manaRegen = Upgrade(3, 2);
-		reloadTime = Upgrade(3, 3);
-		runePower = Upgrade(4, 2);
-		minePower = Upgrade(4, 3);
+		maxLife = UpgradeValue(3, 0);
+		maxMana = UpgradeValue(3, 1);
+		manaRegen = UpgradeValue(3, 2);
+		reloadTime = UpgradeValue(3, 3);
+		runePower = UpgradeValue(4, 2);
+		minePower = UpgradeValue(4, 3);
 		ResetRound();
 		animator.SetBool("Sleep", mGUI.Instance.Level == 0);
 	}
@@ -137,7 +137,7 @@ public class DragonContoller : Logic
 		mana = maxMana;
 		totalGameTime = 0;
 		headHolded = -1;
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < Holders.Length; i++)
 		{
 			cooldowns[i] = 0;
 			blocked[i] = false;
@@ -148,7 +148,7 @@ public class DragonContoller : Logic
 			holder.Cooldown = false;
 			holder.NoMana = false;
 		}
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < activeMines.Length; i++)
 		{
 			if (activeMines[i] != null)
 			{
@@ -183,7 +183,7 @@ public class DragonContoller : Logic
 		}
 		totalGameTime += Time.deltaTime;
 		mana = Mathf.Min(maxMana, mana + manaRegen * Time.deltaTime);
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < Holders.Length; i++)
 		{
 			cooldowns[i] = Mathf.Max(0, cooldowns[i] - Time.deltaTime);
 			Holder holder = Holders[i].GetComponent<Holder>();
@@ -356,16 +356,16 @@ public class DragonContoller : Logic
 			return;
 		}
 		bool runes = Spawner.Instance.currentChallenge != 3;
-		float[] cooldown = ItemsPanel.Instance.cooldownValues;
-		if (!manaPotionTutorial && runes && gui.ManaPotionsCount > 0 && cooldown[1] == 0 && mana < maxMana * 0.25f)
+		float[] runeCooldowns = ItemsPanel.Instance.cooldownValues;
+		if (!manaPotionTutorial && runes && gui.ManaPotionsCount > 0 && runeCooldowns[1] == 0 && mana < maxMana * 0.25f)
 		{
 			StartTutorial("ManaPotion", "ManaPotionButton");
 		}
-		else if (!lifePotionTutorial && runes && !zombies && gui.LifePotionsCount > 0 && cooldown[0] == 0 && life < maxLife * 0.5f)
+		else if (!lifePotionTutorial && runes && !zombies && gui.LifePotionsCount > 0 && runeCooldowns[0] == 0 && life < maxLife * 0.5f)
 		{
 			StartTutorial("LifePotion", "LifePotionButton");
 		}
-		else if (!timeStopTutorial && runes && gui.TimeStopCount > 0 && cooldown[2] == 0 && Spawner.Instance.allGuys.Count >= 6)
+		else if (!timeStopTutorial && runes && gui.TimeStopCount > 0 && runeCooldowns[2] == 0 && Spawner.Instance.allGuys.Count >= 6)
 		{
 			StartTutorial("TimeStop", "TimeStopButton");
 		}

@@ -131,11 +131,11 @@ public class Guy : Logic
 		Rigidbody2D rb = GetComponent<Rigidbody2D>();
 		rb.velocity = Vector2.zero;
 		rb.gravityScale = prefab.GetComponent<Rigidbody2D>().gravityScale;
-		SpriteRenderer[] mine = GetComponentsInChildren<SpriteRenderer>();
-		SpriteRenderer[] original = prefab.GetComponentsInChildren<SpriteRenderer>();
-		for (int i = 0; i < mine.Length && i < original.Length; i++)
+		SpriteRenderer[] sprites = GetComponentsInChildren<SpriteRenderer>();
+		SpriteRenderer[] prefabSprites = prefab.GetComponentsInChildren<SpriteRenderer>();
+		for (int i = 0; i < sprites.Length && i < prefabSprites.Length; i++)
 		{
-			mine[i].color = original[i].color;
+			sprites[i].color = prefabSprites[i].color;
 		}
 		if (aura && prefab.GetComponentInChildren<ClericAura>())
 		{
@@ -463,7 +463,7 @@ public class Guy : Logic
 
 	// ---- damage by element ----
 
-	/// <summary>Blast damage; dx is the unit's x offset from the blast and sets the push.</summary>
+	/// <summary>Blast damage; distance is the unit's signed x offset from the blast and sets the push.</summary>
 	public virtual void Explode(float distance, float damage, bool force)
 	{
 		if (!isAlive || (fireballResistant && !force))

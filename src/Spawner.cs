@@ -272,7 +272,7 @@ public class Spawner : Logic
 	{
 		if (name == "HolyTrinity")
 		{
-			for (int i = 0; i < 3; i++)
+			for (int i = 0; i < holyTrinity.Length; i++)
 			{
 				holyTrinity[i] = (HolyTrinity)Spawn("HolyTrinity" + i);
 			}
@@ -308,7 +308,7 @@ public class Spawner : Logic
 		yield return null;
 		if (carrier is Ship)
 		{
-			for (int i = 0; i < 4; i++)
+			for (int i = 0; i < shipJoints.Length; i++)
 			{
 				FillShip((Ship)carrier, ((Ship)carrier).transformUnitSlot, i);
 			}

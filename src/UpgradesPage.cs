@@ -130,7 +130,7 @@ public class UpgradesPage : Page
 	{
 		CreateUpgradesIfNedded();
 		string[] levels = data.Split(',');
-		for (int i = 0; i < 20; i++)
+		for (int i = 0; i < upgrades.Length; i++)
 		{
 			int level = 0;
 			if (i < levels.Length)
@@ -160,11 +160,11 @@ public class UpgradesPage : Page
 		{
 			return;
 		}
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < tabNames.Length; i++)
 		{
 			tabTexts[i].text = (i == tab ? "> " : "") + tabNames[i];
 		}
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < selectorNames.Length; i++)
 		{
 			Upgrade upgrade = upgrades[tab, i];
 			selectorTexts[i].text = (upgradeSelected.x == tab && upgradeSelected.y == i ? "> " : "") + upgrade.name + "  Lv " + upgrade.CurrentLevel + "/" + upgrade.MaxLevel + "  " + (upgrade.IsBuyable(false) ? upgrade.GetPrice() + " souls" : "max");
