@@ -200,7 +200,6 @@ public class Ship : Guy {
 		float StartAngle = transform.eulerAngles.z;
 
     DetachGuys();
-    bool die = false;
 		while(fallDownTimer < fallDownTime){
       fallDownTimer = Mathf.Clamp (fallDownTimer + Time.deltaTime, 0.0f, fallDownTime);
       float fallDownFactor = fallDownTimer / fallDownTime;
@@ -214,7 +213,6 @@ public class Ship : Guy {
 			// plays.
 			if(fallDownFactor>0.9f) {
         animator.SetTrigger("Die");
-        die = true;
         break;
 			}
 			yield return null;

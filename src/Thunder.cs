@@ -278,7 +278,6 @@ public class Thunder : MonoBehaviour {
 		// pose and hiding it.
 		yield return new WaitForSeconds(0.45f);
 		targetId = -1;
-		thunders = 3;
 		transform.parent = parent;
 		transform.localPosition = startPos;
 		transform.localRotation = Quaternion.Euler(new Vector3(0,0,-5));
